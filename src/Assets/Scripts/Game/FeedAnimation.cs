@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FeedAnimation : MonoBehaviour
+{
+    private void FeedReach()
+    {
+        Destroy(gameObject);
+    }
+}

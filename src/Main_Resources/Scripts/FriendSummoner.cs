@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class FriendSummoner : Summoner {
+
+	//===================================================
+	//マウスアップ
+	//===================================================
+	protected override void NyOnMouseUp()
+	{
+	}
+	
+	//===================================================
+	//マウスDrag
+	//	基地移動用
+	//	
+	//===================================================
+	protected override void NyOnMouseDrag()
+	{
+		//移動距離取得
+		Vector3 vecCurPos = Camera.main.ScreenToWorldPoint( new Vector3( Input.mousePosition.x, Input.mousePosition.y, (Camera.main.WorldToScreenPoint(transform.position)).z ) );
+		
+		//ドラッグフラグ
+		if((vecCurPos - vecStartPos).magnitude > 0.5f)
+		{
+			boIsDragged = true;
+		}
+		
+		//基底Y不要移動
+		Vector3 vecMove = vecCurPos - vecPrevPos;
+		vecPrevPos = vecCurPos;
+		vecMove.y = 0;
+		
+		//マップ移動
+		transform.parent.parent.SendMessage("Translate",vecMove);
+	}
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+public class SlideController : MonoBehaviour
+{
+	#region members
+
+	[SerializeField]
+	protected UIPanel															_uipanel							;
+	[SerializeField]
+	protected UIDraggablePanel													_uidraggablepanel					;
+	
+	#endregion
+
+}
