@@ -1,4 +1,5 @@
 using UnityEngine;
+using DinosaurLib;
 
 public class FinishDialog : Dialog {
 	public enum ObjectType{

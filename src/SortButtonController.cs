@@ -1,4 +1,5 @@
 using UnityEngine;
+using DinosaurLib;
 using System.Collections.Generic;
 
 public class SortButtonController : MonoBehaviour

@@ -26,7 +26,7 @@ public class Storage : ObjectCollider {
 	private StorageUpgrader			cStorageImage = null;
 
 	private static int[]			storageLeveles =
-		new int[Enum.GetNames(typeof(EnumDinosaurAttribute)).Length];	// 属性分の要素数を作成（要素数）
+		new int[Enum.GetNames(typeof(DinosaurAttribute)).Length];	// 属性分の要素数を作成（要素数）
 
 	//
 	// UnityOverride

@@ -407,7 +407,7 @@ public class FoodHouse : ObjectCollider
 		GoalsDirector.CheckGoal(GoalsDirector.GOAL_TYPE.NUM_BUILD_FOOD_HOUSE, (int)cMaster.id, 1);
 		UnityGameCenter.CheckAchievement(GoalsDirector.GOAL_TYPE.NUM_BUILD_FOOD_HOUSE, (int)cMaster.id, 1);
 		// エフェクト使用数
-		DinosaurLib.EffectMeasureManager.AddUsedValueData(DinosaurLib.EnumEffectMeasureCategory1.FOODHOUSE,DinosaurLib.EnumEffectMeasureCategory2.BUY,DinosaurLib.EnumMasterDataParam.ERA_ID_1,cMaster.id,cMaster.coinsToBuy,0);
+		EffectMeasureManager.AddUsedValueData(DinosaurLib.EnumEffectMeasureCategory1.FOODHOUSE,DinosaurLib.EnumEffectMeasureCategory2.BUY,DinosaurLib.EnumMasterDataParam.ERA_ID_1,cMaster.id,cMaster.coinsToBuy,0);
 
 		DestroyPath();
 		MappingObject(transform, MapData.ObjectType.FOOD_HOUSE);
@@ -456,7 +456,7 @@ public class FoodHouse : ObjectCollider
 	void Upgrade ()
 	{
 		// エフェクト使用数
-		DinosaurLib.EffectMeasureManager.AddUsedValueData(DinosaurLib.EnumEffectMeasureCategory1.FOODHOUSE, DinosaurLib.EnumEffectMeasureCategory2.UPGRADE, DinosaurLib.EnumMasterDataParam.ERA_ID_1, cMaster.id, DinosaurLib.DApiReceiverData.masterFoodHouseLists[cMaster.id].coinsToBuy, 0);
+		EffectMeasureManager.AddUsedValueData(DinosaurLib.EnumEffectMeasureCategory1.FOODHOUSE, DinosaurLib.EnumEffectMeasureCategory2.UPGRADE, DinosaurLib.EnumMasterDataParam.ERA_ID_1, cMaster.id, DinosaurLib.DApiReceiverData.masterFoodHouseLists[cMaster.id].coinsToBuy, 0);
 
 		cMaster = DApiReceiverData.masterFoodHouseLists[cMaster.id];
 		cData.masterId = cMaster.id;
@@ -569,7 +569,7 @@ public class FoodHouse : ObjectCollider
 		// コストを引く
 		DApiReceiverData.playerData.statusInfo.coins[DApiReceiverData.playerData.nowEraId - 1] -= m.unlockCost;
 		// エフェクト使用数
-		DinosaurLib.EffectMeasureManager.AddUsedValueData(DinosaurLib.EnumEffectMeasureCategory1.FOODHOUSE,DinosaurLib.EnumEffectMeasureCategory2.UNLOCK,DinosaurLib.EnumMasterDataParam.ERA_ID_1,m.id,m.unlockCost,0);
+		EffectMeasureManager.AddUsedValueData(DinosaurLib.EnumEffectMeasureCategory1.FOODHOUSE,DinosaurLib.EnumEffectMeasureCategory2.UNLOCK,DinosaurLib.EnumMasterDataParam.ERA_ID_1,m.id,m.unlockCost,0);
 	}
 	
 	#endregion

@@ -496,8 +496,8 @@ public class Habitat : ObjectCollider {
 						int[] attributeCount = new int[DApiReceiverData.masterDinosaurAttributes.Length];
 						// カウントする
 						foreach (DinosaurData dinoData in DApiReceiverData.dinosaurDatas) {
-							MasterDinosaur dino = DApiReceiverData.dinosaurMasters[dinoData.dinosaurMasId - 1];
-							attributeCount[dino.dinosaurAttributeId - 1]++;
+							MasterDinosaur dinoMaster = DApiReceiverData.dinosaurMasters[dinoData.dinosaurMasId - 1];
+							attributeCount[dinoMaster.dinosaurAttributeId - 1]++;
 						}
 						// 降順にソートする
 						System.Array.Sort(attributeCount);

@@ -70,15 +70,15 @@ public class Egg : MonoBehaviour {
 			switch( master.id ) {
 			case 4:
 				dino.dinosaurMasId = 101;
-				dino.neo = (uint)DinosaurLib.EnumNeoState.NEO_OFF;
+				dino.neo = (int)DinosaurLib.EnumNeoState.NEO_OFF;
 				break;
 			case 12:
 				dino.dinosaurMasId = 102;
-				dino.neo = (uint)DinosaurLib.EnumNeoState.NEO_OFF;
+				dino.neo = (int)DinosaurLib.EnumNeoState.NEO_OFF;
 				break;
 			case 17:
 				dino.dinosaurMasId = 103;
-				dino.neo = (uint)DinosaurLib.EnumNeoState.NEO_OFF;
+				dino.neo = (int)DinosaurLib.EnumNeoState.NEO_OFF;
 				break;
 			}
 		}

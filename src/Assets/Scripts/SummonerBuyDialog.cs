@@ -17,7 +17,7 @@ public class SummonerBuyDialog : Dialog
     {
         this.parent = parent;
         SetAnchorCamera(Page_Kind.SUMMONER);
-        if (parent.cMaster.summonType == SummonerMaster.Banner.COIN)
+        if (parent.cMaster.summonType == MasterSummoner.Banner.COIN)
         {
             _word.text = string.Format(Localization.instance.Get("SummonerBuyCoinFormat"), this.parent.cMaster.summonValue);
             dialogIcon.spriteName = "icon_dlg_coins";
@@ -43,7 +43,7 @@ public class SummonerBuyDialog : Dialog
             return;
         }
 
-        if (parent.cMaster.summonType == SummonerMaster.Banner.COIN)
+        if (parent.cMaster.summonType == MasterSummoner.Banner.COIN)
         {
             if (parent.cMaster.summonValue <= DApiReceiverData.playerData.statusInfo.coins[DApiReceiverData.playerData.nowEraId - 1])
             {

@@ -782,6 +782,8 @@ namespace DinosaurLib {
         public System.DateTime limitedEndTime;
         public int fbRegistJewel;
         public MasterSummonerDinosaur[] items;
+        /// \brief 召喚の支払い種類（MasterSummonerDinosaur.summonType）
+        public static class Banner { public const int COIN = 0; }
     }
 
     public class MasterSummonerDinosaur

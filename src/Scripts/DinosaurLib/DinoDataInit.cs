@@ -867,7 +867,7 @@ namespace DinosaurLib
 				havingMaster = DApiReceiverData.playerData.levelUpTime.Length;
 				if(maxMaster > havingMaster)
 				{
-					Array.Resize(ref DApiReceiverData.playerData.levelUpTime, DApiReceiverData.masterPlayerLvUpTotalExpeLists.Length);
+					DateTime[] levelUpTime = DApiReceiverData.playerData.levelUpTime; Array.Resize(ref levelUpTime, DApiReceiverData.masterPlayerLvUpTotalExpeLists.Length); DApiReceiverData.playerData.levelUpTime = levelUpTime;
 					for(int i = havingMaster; i < maxMaster; i++)
 					{
 						DApiReceiverData.playerData.levelUpTime[i] = DateTime.FromBinary(0L);

@@ -518,7 +518,8 @@ public class Shop : MonoBehaviour
             HORN,
             HARDHEAD,
             EPIC,
-            NOATTRIBUTE
+            NOATTRIBUTE,
+            NONE = NOATTRIBUTE
         }
     }
 

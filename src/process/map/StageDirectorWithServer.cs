@@ -662,10 +662,10 @@ public class StageDirectorWithServer : MonoBehaviour
     {
         vecPos -= GameObject.Find("StageDirector").transform.position;
         //マップ上の座標を計算
-        vecPos = ObjectCollider.Calc2DPos(vecPos);
-        vecPos = ObjectCollider.Calc3DPos((int)vecPos.x, (int)vecPos.z);
+        vecPos = ObjectCollider.Calc2DPos(vecPos, 1f);
+        vecPos = ObjectCollider.Calc3DPos((int)vecPos.x, (int)vecPos.z, 1f);
         //マップサーチ用の座標に変換
-        Vector3 vecBlockPos = ObjectCollider.Calc2DPos(vecPos);
+        Vector3 vecBlockPos = ObjectCollider.Calc2DPos(vecPos, 1f);
 
         // マップデータで配置可能かを判断する
         if ((int)mapData[(int)vecBlockPos.z, (int)vecBlockPos.x] == 0)

@@ -266,7 +266,7 @@ public abstract class ObjectCollider : MonoBehaviour
 	/// </summary>
 	protected virtual void NyOnMouseUp()
 	{
-		if ((int)Option.VisitType == (int)Option.ENUM_VISIT_TYPE.NORMAL) {
+		if ((int)Option.VisitType == (int)Option.VISIT_TYPE.NORMAL) {
 			// 移動型選択時に対応
 			if( !this.boIsDragged && this.eState != State.STATE_MOVE && this.eState != State.STATE_SHOP && StageDirectorWithServer.eState != StageDirectorWithServer.State.STATE_PATH_EDIT)
 			{

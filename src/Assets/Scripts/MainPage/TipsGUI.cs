@@ -228,7 +228,7 @@ public class TipsGUI : MonoBehaviour {
 
             if (UpperVersion(apiVersion.forceDlVersion, PlatformManager.GetAppVersion()))
             {
-                PlatformManager.VersionUpAlert(gameObject);
+                PlatformManager.VersionUpAlert(gameObject, "UpdateAlertButtonAction", true);
                 EtceteraAndroidManager.alertButtonClickedEvent += UpdateAlertButtonAction;
                 yield break;
             }

@@ -46,7 +46,7 @@ public class CPath : ObjectCollider
 		this.transform.localScale = new Vector3( cMaster.squareSize - 0.2f, 0.1f, cMaster.squareSize - 0.2f );		//  3Dモデルの横幅を貼ってるサイズにする
 		GameObjectList.decoration.Add( this.transform.parent.gameObject );
 		this.transform.parent.name = cMaster.name;		
-		position2D = Calc2DPos( new Vector3( cData.posX, 0, cData.posZ ) , cMaster.squareSize );    //  エリアオブジェクトサイズから2Dの座標を求める
+		position2D = Calc2DPos( new Vector3( (float)cData.posX, 0, (float)cData.posZ ) , cMaster.squareSize );    //  エリアオブジェクトサイズから2Dの座標を求める
 	}
 	
 	public override void MSetStatus( State state )

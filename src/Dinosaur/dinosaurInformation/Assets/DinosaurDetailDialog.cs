@@ -25,7 +25,7 @@ public class DinosaurDetailDialog : Dialog
 	public SsSprite _dinosaur;
 
 	private DinosaurAnimation _dinosaurAnimation;
-	private DinosaurLib.Dinosaur _dinosaurStatus;
+	private Dinosaur _dinosaurStatus;
 	private DinosaurButton _dinosaurButton;
 	private KeyBoardController _keyboard;
 	private string _berforeKeyboard;
@@ -63,7 +63,7 @@ public class DinosaurDetailDialog : Dialog
 		_dinosaurAnimation = _dinosaur.GetComponent<DinosaurAnimation>();
 
 		_cardTop.spriteName = "card_tops_" + CheckAttribute( _dinosaurStatus.cMaster.dinosaurAttributeId);
-		_cardIcon.spriteName = DinosaurLib.Dinosaur.AttributeIconName( _dinosaurStatus.cMaster.dinosaurAttributeId );
+		_cardIcon.spriteName = Dinosaur.AttributeIconName( _dinosaurStatus.cMaster.dinosaurAttributeId );
 		SetDinosaurDetail();
 		SetAnchorCamera(Page_Kind.MAIN);
 
@@ -102,7 +102,7 @@ public class DinosaurDetailDialog : Dialog
 
 	private void SetDinosaurDetail()
 	{
-		int lv = DinosaurLib.Dinosaur.CalcDinosaurLv( _dinosaurStatus.cData.exp );
+		int lv = Dinosaur.CalcDinosaurLv( _dinosaurStatus.cData.exp );
 		_dinosaurLv.text = "LV." + lv;
 		_coinRate.text = string.Format( "{0:#,0}", _dinosaurStatus.cMaster.rateMinites[lv-1] ) + Localization.instance.Get("/min");
 
@@ -126,9 +126,9 @@ public class DinosaurDetailDialog : Dialog
 			NonActiveFeedButton();
 		}
 
-		DinosaurLib.Dinosaur.Generation generation = DinosaurLib.Dinosaur.CalcGeneration( lv );
-		string dinosaurpath = DinosaurLib.Dinosaur.DinosaurPath( _dinosaurStatus.cMaster.id, generation );
-		_dinosaur.transform.localScale = DinosaurLib.Dinosaur.CheckGenerationSize( _dinosaurStatus.cData );
+		Dinosaur.Generation generation = Dinosaur.CalcGeneration( lv );
+		string dinosaurpath = Dinosaur.DinosaurPath( _dinosaurStatus.cMaster.id, generation );
+		_dinosaur.transform.localScale = Dinosaur.CheckGenerationSize( _dinosaurStatus.cData );
 
 		GameObject go =  Resources.Load( dinosaurpath ) as GameObject;
 		_dinosaur.Animation = go.GetComponent<SsSprite>().Animation;
@@ -190,7 +190,7 @@ public class DinosaurDetailDialog : Dialog
 	
 	private void FeedDinosaur()
 	{
-		int lv = DinosaurLib.Dinosaur.CalcDinosaurLv( _dinosaurStatus.cData.exp );
+		int lv = Dinosaur.CalcDinosaurLv( _dinosaurStatus.cData.exp );
 		int needFood =  5*(int)Mathf.Pow(2, (lv + _dinosaurStatus.cMaster.eraId - 1) - 1 );
 		if( needFood <= DinosaurLib.DApiReceiverData.playerData.statusInfo.foods[DinosaurLib.DApiReceiverData.playerData.nowEraId - 1 ] )
 		{ 
@@ -228,7 +228,7 @@ public class DinosaurDetailDialog : Dialog
 	private void DinosaurLvUp()
 	{
 		_progressBar._finishProgress = 0;
-		int lv = DinosaurLib.Dinosaur.CalcDinosaurLv( _dinosaurStatus.cData.exp );
+		int lv = Dinosaur.CalcDinosaurLv( _dinosaurStatus.cData.exp );
 		_dinosaurLv.text = "Lv." + lv  ;
 		_coinRate.text = string.Format( "{0:#,0}", _dinosaurStatus.cMaster.rateMinites[lv-1] ) + Localization.instance.Get("/min");
 		_needFood.text = string.Format( "{0:#,0}", 5*(int)Mathf.Pow(2, (lv + _dinosaurStatus.cMaster.eraId - 1) - 1 ) );
@@ -240,7 +240,7 @@ public class DinosaurDetailDialog : Dialog
 
 		if( lv == 4) // 2次進化時にモデル切りかえ
 		{
-			string dinosaurpath = DinosaurLib.Dinosaur.DinosaurPath( _dinosaurStatus.cMaster.id, DinosaurLib.Dinosaur.Generation.GENERATION_2ND );
+			string dinosaurpath = Dinosaur.DinosaurPath( _dinosaurStatus.cMaster.id, Dinosaur.Generation.GENERATION_2ND );
 			GameObject go =  Resources.Load( dinosaurpath ) as GameObject;
 			_dinosaur.Animation = go.GetComponent<SsSprite>().Animation;
 			SetDinosaurSize();
@@ -248,7 +248,7 @@ public class DinosaurDetailDialog : Dialog
 		}
 		if( lv == 7 ) // 3次進化時に体を大きくする
 		{
-			_dinosaur.transform.localScale = DinosaurLib.Dinosaur.CheckGenerationSize( _dinosaurStatus.cData );
+			_dinosaur.transform.localScale = Dinosaur.CheckGenerationSize( _dinosaurStatus.cData );
 			SetDinosaurSize();
 			_dinosaurStatus.ChangeGeneration();
 		}

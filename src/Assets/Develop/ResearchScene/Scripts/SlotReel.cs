@@ -25,7 +25,7 @@ public class SlotReel : MonoBehaviour
 	/// <summary>
 	/// 回転中かどうか
 	/// </summary>
-	[SerializeField]
+	[field: SerializeField]
 	public bool boIsRotate
 	{
 		get;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Shop;
+using static Shop;
 using DinosaurLib;
 using DinosaurLib.ServerApi;
 
@@ -794,12 +794,12 @@ public class ShopItem
         int numOfDinoKind = 0;
         foreach ( int iconNum in DApiReceiverData.playerData.dinosaurCollections ) { numOfDinoKind += (iconNum != 0) ? 1 : 0; }
 
-        if (DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Triassic )
+        if (DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.TRIASSIC )
         {
             if (VALUES_POW_LIMIT_ERA_1 <= numOfDinoKind) { return false; }
             else { return true; }
         }
-        else if (DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Jurassic )
+        else if (DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.JURASSIC )
         {
             if (50 <= numOfDinoKind) { return false; }
             else { return true; }
@@ -1097,26 +1097,26 @@ public class ShopItem
         double res = amount;
 
         int start = ShopItem.VALUES_BEGIN_LEVEL_ERA_1;
-        if ( DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Triassic ) {
+        if ( DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.TRIASSIC ) {
             start = ShopItem.VALUES_BEGIN_LEVEL_ERA_1;
         }
-        else if ( DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Jurassic ) {
+        else if ( DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.JURASSIC ) {
             start = ShopItem.VALUES_BEGIN_LEVEL_ERA_2;
         }
-        else if (DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Cretaceous)
+        else if (DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.CRETACEOUS)
         {
             start = ShopItem.VALUES_BEGIN_LEVEL_ERA_3;
         }
 
         for ( ; start < CalcPlayerLv.CalcLv(); start++ )
         {
-            if (DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Triassic && ShopItem.VALUES_POW_LIMIT_ERA_1 <= start ) {
+            if (DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.TRIASSIC && ShopItem.VALUES_POW_LIMIT_ERA_1 <= start ) {
                 break;
             }
-            else if ( DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Jurassic && ShopItem.VALUES_POW_LIMIT_ERA_2 <= start ) {
+            else if ( DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.JURASSIC && ShopItem.VALUES_POW_LIMIT_ERA_2 <= start ) {
                 break;
             }
-            else if ( DApiReceiverData.playerData.nowEraId == (int)DinosaurEra.Cretaceous && ShopItem.VALUES_POW_LIMIT_ERA_3 <= start )
+            else if ( DApiReceiverData.playerData.nowEraId == (int)MainEraList.Era.CRETACEOUS && ShopItem.VALUES_POW_LIMIT_ERA_3 <= start )
             {
                 break;
             }

@@ -427,7 +427,7 @@ public class ShopCategory : ShopPage
 		
 			
 			GameObject tmp = GameObject.Find("StageDirector");
-			tmp.GetComponent<StageDirectorWithServer>().MSetObject(sItem._item,0,0);
+			tmp.GetComponent<StageDirectorWithServer>().MSetObject((MasterMapObject)sItem._item,0,0);
 		}
 	}
 

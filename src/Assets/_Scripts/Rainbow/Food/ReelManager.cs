@@ -364,7 +364,7 @@ public class ReelManager : MonoBehaviour {
                 switch (buttonName)
                 {
                     case "btn_start":
-                        int cCoins = CurrentPlayer.playerData.statusInfo.coins[CurrentPlayer.playerData.nowEraId - 1];
+                        long cCoins = CurrentPlayer.playerData.statusInfo.coins[CurrentPlayer.playerData.nowEraId - 1];
 
                         int needCoins = GetResearchFood().slotCoin;
                         if (cCoins >= needCoins)

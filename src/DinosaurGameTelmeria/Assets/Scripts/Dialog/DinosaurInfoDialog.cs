@@ -36,7 +36,7 @@ public class DinosaurInfoDialog : Dialog
 		cMaster = DinosaurLib.DApiReceiverData.dinosaurMasters[dinosaurId-1];
 
 		_cardTop.spriteName = "card_tops_" + DinosaurDetailDialog.CheckAttribute( cMaster.dinosaurAttributeId);
-		_cardIcon.spriteName = DinosaurLib.Dinosaur.AttributeIconName( cMaster.dinosaurAttributeId );
+		_cardIcon.spriteName = Dinosaur.AttributeIconName( cMaster.dinosaurAttributeId );
 		SetDinosaurDetail();
 		SetAnchorCamera(pageType);
 

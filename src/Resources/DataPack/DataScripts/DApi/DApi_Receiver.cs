@@ -969,6 +969,8 @@ public class ObstacleData : MapObjectData, System.Runtime.Serialization.ISeriali
 [Serializable]
 public class CoinPotData : MapObjectData, System.Runtime.Serialization.ISerializable
 {
+    //状態 1:建設中 2:建設済み 3:アップグレード中
+    public enum PotStatus { BUILDING = 1, BUILT = 2, UPGRADE = 3 }
     //獲得コイン数 
     public int savingCoin { get; set; }
 
@@ -1050,6 +1052,27 @@ public class StorageData : MapObjectData, System.Runtime.Serialization.ISerializ
         } catch (Exception e) {
             DebugPlayMode.Log("StorageData GetObjectData error e:" + e.ToString());
         }
+    }
+}
+
+/// <summary>
+/// 召喚屋さん所持オブジェクトデータ
+/// </summary>
+[Serializable]
+public class SummonerObjectData : MapObjectData, System.Runtime.Serialization.ISerializable
+{
+    public SummonerObjectData()
+    {
+    }
+
+    public SummonerObjectData( System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext ctxt )
+        : base( info, ctxt )
+    {
+    }
+
+    public void GetObjectData( System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext ctxt )
+    {
+        base.GetObjectData (info, ctxt);
     }
 }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DinosaurLib;
 
 public class Crop : MonoBehaviour
 {

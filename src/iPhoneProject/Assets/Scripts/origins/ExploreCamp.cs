@@ -263,8 +263,8 @@ public class ExploreCamp : ObjectCollider
 
 	public void FinishBuilding()
 	{
-		DApiReceiverData.playerData.totalExp += (uint)this.cMaster.exp;
-		this.MakeSplash(ObjectCollider.RewardType.TYPE_EXP, (uint)this.cMaster.exp);
+		DApiReceiverData.playerData.totalExp += (int)this.cMaster.exp;
+		this.MakeSplash(ObjectCollider.RewardType.TYPE_EXP, (int)this.cMaster.exp);
 		this.cData.status = 2;
 		UnityEngine.Object.Destroy(this.traGraphicsRoot.Find("graphics").gameObject);
 		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(this.cMaster.prefabPath)) as GameObject;
@@ -393,15 +393,15 @@ public class ExploreCamp : ObjectCollider
 			UnityEngine.Object.Destroy(this.traGraphicsRoot.Find("graphics").gameObject);
 			this.BuildingGraphics(this.cMaster.squareSize);
 			this.goProgressBar.SetActive(true);
-			DApiReceiverData.playerData.totalExp += (uint)this.cMaster.exp;
+			DApiReceiverData.playerData.totalExp += (int)this.cMaster.exp;
 		}
 		else
 		{
 			this.cData.status = 2;
-			DApiReceiverData.playerData.totalExp += (uint)this.cMaster.exp;
-			this.MakeSplash(ObjectCollider.RewardType.TYPE_EXP, (uint)this.cMaster.exp);
+			DApiReceiverData.playerData.totalExp += (int)this.cMaster.exp;
+			this.MakeSplash(ObjectCollider.RewardType.TYPE_EXP, (int)this.cMaster.exp);
 		}
-		EffectMeasureManager.AddUsedValueData(EnumEffectMeasureCategory1.EXPLORECAMP, EnumEffectMeasureCategory2.BUY, EnumMasterDataParam.ERA_ID_1, this.cMaster.id, this.cMaster.coinsToBuy, 0u);
+		EffectMeasureManager.AddUsedValueData(EnumEffectMeasureCategory1.EXPLORECAMP, EnumEffectMeasureCategory2.BUY, EnumMasterDataParam.ERA_ID_1, this.cMaster.id, this.cMaster.coinsToBuy, 0);
 		this.cDinosaur = new Dinosaur[1];
 		this.MSelectObject();
 		this.DestroyPath();

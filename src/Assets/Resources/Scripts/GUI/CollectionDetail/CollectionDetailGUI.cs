@@ -473,7 +473,7 @@ public class CollectionDetailGUI : MonoBehaviour
 
     private void ChangeDinosaurAnimation()
     {
-        string path = Dinosaur.DinosaurPath(_selectNumber + 1, (dState != DINOSAUR_STATE.STATE_1ST) ? Dinosaur.Generation.GENERATION_1ST : Dinosaur.Generation.GENERATION_2nd);
+        string path = Dinosaur.DinosaurPath(_selectNumber + 1, (dState != DINOSAUR_STATE.STATE_1ST) ? Dinosaur.Generation.GENERATION_1ST : Dinosaur.Generation.GENERATION_2ND);
         if (dState == DINOSAUR_STATE.STATE_2nd)
         {
             dState = DINOSAUR_STATE.STATE_1ST;
