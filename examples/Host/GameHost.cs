@@ -44,9 +44,13 @@ public class GameHost
 		SceneObject("FacebookAccountManager", typeof(FacebookAccountManager));
 		SceneObject("DinoDateTimeReceiver", typeof(DinoDateTime));
 		SceneObject("AccountManager", typeof(AccountManager));
+		// ロード画面：TipsGUI のカメラの下のアンカーにラベルとプログレスバー
 		GameObject goTips = SceneObject("TipsGUI");
-		SceneObject("Camera", typeof(Camera)).transform.parent = goTips.transform;
+		GameObject goAnchor = goTips.transform.Find("Camera/Anchor").gameObject;
+		goAnchor.transform.parent.gameObject.AddComponent<Camera>();
 		goTips.AddComponent<TipsGUI>();
+		foreach (string name in new[] { "tips", "loading", "progressBar" })
+			goTips.transform.Find(name).parent = goAnchor.transform;
 		Step(FRAME);
 	}
 
@@ -110,7 +114,7 @@ public class GameHost
 	void Tap(string path)
 	{
 		GameObject go = FindActive(path);
-		if (go == null) go = PlaceholderButton(path);
+		if (go == null || (go.isPlaceholder && !OnMap(go) && !HasMethod(go, "OnClick"))) go = PlaceholderButton(path);
 		if (go == null) { sbOut.AppendLine("no object: " + path); return; }
 		if (OnMap(go))
 		{
@@ -135,6 +139,11 @@ public class GameHost
 		return false;
 	}
 
+	static bool HasMethod(GameObject go, string method)
+	{
+		return go.GetComponents<MonoBehaviour>().Any(mb => mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+	}
+
 	/// <summary>プレハブにあったボタン：仮のオブジェクトの下に ButtonBase を作り、_root を ButtonMessageReceiver を持つ祖先にする。</summary>
 	static GameObject PlaceholderButton(string path)
 	{
@@ -144,10 +153,10 @@ public class GameHost
 		if (goParent == null || !goParent.isPlaceholder) return null;
 		GameObject go = goParent.transform.Find(path.Substring(cut + 1)).gameObject;
 		ButtonBase button = go.GetComponent<ButtonBase>() ?? go.AddComponent<ButtonBase>();
+		if (button._root != null && button._root.transform.parent == go.transform) UnityEngine.Object.DestroyImmediate(button._root);
+		button._root = null;
 		for (Transform t = goParent.transform; t != null && button._root == null; t = t.parent)
-			foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())
-				if (mb.GetType().GetMethod("ButtonMessageReceiver", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
-					button._root = t.gameObject;
+			if (HasMethod(t.gameObject, "ButtonMessageReceiver")) button._root = t.gameObject;
 		return go;
 	}
 
@@ -189,7 +198,7 @@ public class GameHost
 	void ShowTree(Transform t, int depth)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
-		UILabel label = t.GetComponent<UILabel>();
+		UILabel label = t.GetComponents<UILabel>().FirstOrDefault();
 		string text = label != null && label.enabled && !string.IsNullOrEmpty(label.text) ? " \"" + label.text.Replace("\n", "\\n") + "\"" : "";
 		sbOut.AppendLine(new string(' ', depth * 2) + t.name + text);
 		foreach (Transform c in t) ShowTree(c, depth + 1);

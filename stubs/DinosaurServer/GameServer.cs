@@ -65,6 +65,7 @@ namespace DinosaurServer
 		/// <summary>Starts serving; port 0 picks a free one. Returns the base URL for WWW_REDIRECT.</summary>
 		public string Start(int port = 0)
 		{
+			if (listener != null) throw new InvalidOperationException("already serving");
 			for (int attempt = 0; listener == null; attempt++)
 			{
 				int p = port;

@@ -1,5 +1,6 @@
 // Stand-in for NGUI 2.x panels and scrolling: UIPanel (with the project's modified SetShader), UIDraggablePanel,
 // UIDragPanelContents, SpringPanel and SpringPosition. Springs move the object over game time in Update.
+// No NGUI event system runs (touches go to the map), so panels are not dragged by the host; they keep their state.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,7 +15,7 @@ public class UIPanel : MonoBehaviour
 	/// <summary>
 	/// The project's own addition to NGUI, called with its Pair&lt;UIWidget, Shader&gt; (src/Editor/Pair.cs), a class this
 	/// assembly cannot name: the pair's First (widget) and Second (shader) fields are read by reflection.
-	/// The panel draws that widget with the shader.
+	/// The panel records the shader it draws that widget with (nothing is drawn here).
 	/// </summary>
 	public void SetShader(object pair)
 	{
@@ -31,15 +32,6 @@ public class UIDraggablePanel : MonoBehaviour
 	public Vector3 scale = Vector3.one;
 	public Vector3 currentMomentum = Vector3.zero;
 
-	/// <summary>NGUI's drag: moves the panel by the dragged amount on the allowed axes, the clip area the other way.</summary>
-	public void Drag(Vector2 delta)
-	{
-		Vector3 move = new Vector3(delta.x * scale.x, delta.y * scale.y, 0f);
-		transform.localPosition = transform.localPosition + move;
-		UIPanel panel = GetComponent<UIPanel>();
-		if (panel != null) panel.clipRange = new Vector4(panel.clipRange.x - move.x, panel.clipRange.y - move.y, panel.clipRange.z, panel.clipRange.w);
-	}
-
 	/// <summary>Brings the contents back inside the clip area; the stand-in holds no content bounds, so nothing is moved.</summary>
 	public bool RestrictWithinBounds(bool instant) { return false; }
 }
@@ -47,11 +39,6 @@ public class UIDraggablePanel : MonoBehaviour
 public class UIDragPanelContents : MonoBehaviour
 {
 	public UIDraggablePanel draggablePanel;
-
-	void OnDrag(Vector2 delta)
-	{
-		if (draggablePanel != null) draggablePanel.Drag(delta);
-	}
 }
 
 public class SpringPosition : MonoBehaviour

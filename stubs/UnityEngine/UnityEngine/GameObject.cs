@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed partial class GameObject : Object
+	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
 		readonly Transform _transform;

@@ -186,6 +186,9 @@ public class MainGUI : MonoBehaviour {
 		}
 		switch (TutorialController.GetCurrentTutorialEvent())
 		{
+			case TutorialController.EVENT_TUTORIAL_INTRO:
+				SetTutorialDialog(new string[] { TutorialController.GetTutorialWard(TutorialController.EVENT_TUTORIAL_INTRO, 0) });
+				break;
 			case 18:
 				SetTutorialArrow(ERA_LIST_ARROW_POSITION + (TutorialController.tutorialCount > 0 ? Vector3.down * 86f : Vector3.zero), TutorialArrow.DIRECTION_DOWN);
 				break;

@@ -1,0 +1,39 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>The start (issue H): loading screen, version check, master data, first play, the park; then the second start.</summary>
+public class StartTests
+{
+	public static readonly string[] FIRST_PLAY =
+	{
+		"wait 10", "alert LATER", "wait 2",
+		"tap PrologueDialog(Clone)/NEXT", "wait 1",
+		"tap keyBoard/_alphabetType/r", "tap keyBoard/_alphabetType/e", "tap keyBoard/_alphabetType/x", "tap keyBoard/_alphabetType/done", "wait 2", "show",
+		"tap PrologueDialog(Clone)/YES", "wait 1",
+		"tap PrologueDialog(Clone)/OK", "wait 20", "show", "quit",
+	};
+
+	[Fact]
+	public void FirstPlayReachesTheParkAndTheSecondStartGoesStraightThere()
+	{
+		var server = new DinosaurServer.GameServer();
+		string url = server.Start();
+		string prefs = HostRun.NewPrefs();
+		try
+		{
+			string first = HostRun.Run(prefs, url, FIRST_PLAY);
+			Assert.Contains("ward \"CHECK_NAME\"", first);
+			Assert.Contains("MainGUICamera", first);
+			Assert.Contains("_levelLabel \"1\"", first);
+			var player = Assert.Single(server.store.players);
+			Assert.Equal("rex", player.Name.ToLower());
+
+			string second = HostRun.Run(prefs, url, "wait 10", "alert LATER", "wait 10", "show", "quit");
+			Assert.DoesNotContain("PrologueDialog", second);
+			Assert.Contains("MainGUICamera", second);
+			Assert.Single(server.store.players);
+		}
+		finally { server.Stop(); File.Delete(prefs); }
+	}
+}
