@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 
 /// <summary>Runs the start (examples/Host) as its own process with typed commands, as a player would.</summary>
 public static class HostRun
@@ -19,6 +20,26 @@ public static class HostRun
 		string text = p.StandardOutput.ReadToEnd();
 		p.WaitForExit();
 		return text + err.Result;
+	}
+
+	/// <summary>The first play (prologue, name "rex", registration) up to the park, without quitting.</summary>
+	public static readonly string[] FIRST_PLAY =
+	{
+		"wait 10", "alert LATER", "wait 2",
+		"tap PrologueDialog(Clone)/NEXT", "wait 1",
+		"tap keyBoard/_alphabetType/r", "tap keyBoard/_alphabetType/e", "tap keyBoard/_alphabetType/x", "tap keyBoard/_alphabetType/done", "wait 2", "show",
+		"tap PrologueDialog(Clone)/YES", "wait 1",
+		"tap PrologueDialog(Clone)/OK", "wait 20",
+	};
+
+	/// <summary>Edits the player's data kept on the device (as a player who went further would have it), e.g. tutorialClearId = 20.</summary>
+	public static void SetPlayerField(string prefsFile, string field, JsonNode value)
+	{
+		JsonObject prefs = JsonNode.Parse(File.ReadAllText(prefsFile)).AsObject();
+		JsonObject player = JsonNode.Parse((string)prefs["KEY_PLAYER_DATA"]).AsObject();
+		player[field] = value;
+		prefs["KEY_PLAYER_DATA"] = player.ToJsonString();
+		File.WriteAllText(prefsFile, prefs.ToJsonString());
 	}
 
 	public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");

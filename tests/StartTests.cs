@@ -5,15 +5,6 @@ using Xunit;
 /// <summary>The start (issue H): loading screen, version check, master data, first play, the park; then the second start.</summary>
 public class StartTests
 {
-	public static readonly string[] FIRST_PLAY =
-	{
-		"wait 10", "alert LATER", "wait 2",
-		"tap PrologueDialog(Clone)/NEXT", "wait 1",
-		"tap keyBoard/_alphabetType/r", "tap keyBoard/_alphabetType/e", "tap keyBoard/_alphabetType/x", "tap keyBoard/_alphabetType/done", "wait 2", "show",
-		"tap PrologueDialog(Clone)/YES", "wait 1",
-		"tap PrologueDialog(Clone)/OK", "wait 20", "show", "quit",
-	};
-
 	[Fact]
 	public void FirstPlayReachesTheParkAndTheSecondStartGoesStraightThere()
 	{
@@ -22,7 +13,7 @@ public class StartTests
 		string prefs = HostRun.NewPrefs();
 		try
 		{
-			string first = HostRun.Run(prefs, url, FIRST_PLAY);
+			string first = HostRun.Run(prefs, url, HostRun.FIRST_PLAY.Concat(new[] { "show", "quit" }).ToArray());
 			Assert.Contains("ward \"CHECK_NAME\"", first);
 			Assert.Contains("MainGUICamera", first);
 			Assert.Contains("_levelLabel \"1\"", first);

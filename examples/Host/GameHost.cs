@@ -32,9 +32,9 @@ public class GameHost
 		AndroidJavaObject.staticAnswers["GetLocalCountryCode"] = "US";
 		AndroidJavaObject.staticAnswers["isAmazonStore"] = false;
 
-		GameObject goCamera = SceneObject("Main Camera", typeof(Camera));
-		goCamera.tag = "MainCamera";
+		ShapePrefabs();
 		SceneObject("UICamera", typeof(Camera), typeof(UICamera));
+		SceneObject("CloudAnimation", typeof(CloudAnimation));
 		SceneObject("Localization", typeof(Localization));
 		SceneObject("BGMObject", typeof(AudioSource));
 		SceneObject("SEObject", typeof(AudioSource));
@@ -52,6 +52,46 @@ public class GameHost
 		foreach (string name in new[] { "tips", "loading", "progressBar" })
 			goTips.transform.Find(name).parent = goAnchor.transform;
 		Step(FRAME);
+	}
+
+	/// <summary>建物のプレハブ（残っていない）の、コードが読む形：ルートに種類のタグ、子 "Collider" にスクリプトと BoxCollider、子 "GraphicRoot"。</summary>
+	static readonly string[,] BUILDINGS =
+	{
+		{ "Obstacle/ObstacleBase", "obstacle", "Obstacle" }, { "Decoration/DecorationBase", "decoration", "CDecoration" },
+		{ "Decoration/PathBase", "path", "CPath" }, { "Habitat/HabitatBase", "habitat", "Habitat" },
+		{ "Factory/FoodHouseBase", "foodHouse", "FoodHouse" }, { "Factory/CoinPotBase", "coinpot", "CoinPot" },
+		{ "Factory/NestBase", "nest", "Nest" }, { "Factory/LabBase", "lab", "Lab" },
+		{ "Factory/ExploreCampBase", "exploreCamp", "ExploreCamp" }, { "Factory/JewelMineBase", "jewelmine", "JewelMine" },
+		{ "Factory/StorageBase", "storage", "Storage" }, { "Factory/SummonerBase", "summoner", "Summoner" },
+	};
+
+	/// <summary>残っていないプレハブのうち、コードがその形を前提にするもの：建物（友達のマップ用の Friend も）と、マップを映すメインカメラ。</summary>
+	static void ShapePrefabs()
+	{
+		for (int i = 0; i < BUILDINGS.GetLength(0); i++)
+			foreach (string friend in new[] { "", "Friend" })
+			{
+				string path = BUILDINGS[i, 0];
+				GameObject go = (GameObject)Resources.Load("Prefab/" + path.Insert(path.IndexOf('/') + 1, friend));
+				go.tag = BUILDINGS[i, 1];
+				Transform graphicRoot = go.transform.Find("GraphicRoot");
+				GameObject goCollider = go.transform.Find("Collider").gameObject;
+				goCollider.AddComponent<BoxCollider>();
+				ObjectCollider c = (ObjectCollider)goCollider.AddComponent(typeof(TipsGUI).Assembly.GetType(friend + BUILDINGS[i, 2]));
+				// プレハブではスクリプト同士の参照（卵、台など）は Init が作る：空の仮の物は外す
+				for (Type type = c.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+					foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+						if (typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly == type.Assembly && f.GetValue(c) != null) f.SetValue(c, null);
+					}
+				foreach (Transform t in goCollider.transform.Cast<Transform>().ToArray())
+					if (t.GetComponents<MonoBehaviour>().Length > 0 || t == c.traGraphicsRoot) UnityEngine.Object.DestroyImmediate(t.gameObject);
+				c.traGraphicsRoot = graphicRoot;
+			}
+		GameObject goMainGUICamera = (GameObject)Resources.Load("Prefab/MainPage/MainGUICamera");
+		goMainGUICamera.AddComponent<Camera>();
+		goMainGUICamera.tag = "MainCamera";
 	}
 
 	/// <summary>シーンに置かれていたオブジェクト（プレハブの無いものは仮の物）</summary>

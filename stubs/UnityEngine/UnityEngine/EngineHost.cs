@@ -98,10 +98,11 @@ namespace UnityEngine
 			errors.Clear();
 		}
 
+		/// <summary>Records the error; the same error again (an Update failing every frame) is written out once.</summary>
 		internal static void LogError(string message)
 		{
+			if (!errors.Contains(message)) Console.Error.WriteLine(message);
 			errors.Add(message);
-			Console.Error.WriteLine(message);
 		}
 		internal static void LogException(Exception e)
 		{

@@ -13,7 +13,7 @@ namespace UnityEngine
 		static readonly List<Component> filling = new List<Component>();
 
 		/// <summary>GetComponent on a placeholder: a concrete type from the engine assembly (engine, NGUI...) is added;
-		/// a game script too while the object carries no game script yet.</summary>
+		/// a game script too while the object carries no game script yet (the subclass the object is named after, if any).</summary>
 		internal static Component Provide(GameObject go, Type type)
 		{
 			if (go.destroyed || !go.isPlaceholder || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
@@ -22,6 +22,9 @@ namespace UnityEngine
 			{
 				if (!typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
 				foreach (Component c in go.components) if (c.GetType().Assembly != engine) return null;
+				// a prefab is named after its script: "ShopMenu" asked for its ShopPage carries a ShopMenu
+				Type named = type.Assembly.GetType(go.name.Replace("(Clone)", ""));
+				if (named != null && !named.IsAbstract && type.IsAssignableFrom(named)) type = named;
 			}
 			return go.AddComponent(type);
 		}

@@ -70,7 +70,7 @@ public class MainGUI : MonoBehaviour {
 
 	#region Unity
 	/// <summary>
-	/// メインGUIを取得する
+	/// メインGUIを取得する(MainGUICameraプレファブが持つスクリプト)
 	/// </summary>
 	public static MainGUI GetMainGUI()
 	{
@@ -86,6 +86,7 @@ public class MainGUI : MonoBehaviour {
 	{
 		mainGUI = this;
 		anchor = 0;
+		// 所持値表示(MainValue)の"Value"。恐竜詳細ダイアログが GameObject.Find("Value") で探す
 		transform.Find("Value");
 		AccountManager.returnTips += ReturnTips;
 	}
