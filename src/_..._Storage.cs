@@ -204,7 +204,7 @@ public class Storage : ObjectCollider {
 		MSelectObject();
 
 		// ローカル通知設定
-        NotificationSetting.SetLocalNotification(NotificationSetting.NOTIFICATION_TYPE.STORAGE, DApiReceiverData.masterStorages[cMaster.id - 1].masterStorageStatus[cData.upgradeLevel].buildingTime, cData.buildBeginDateTime, cMaster.id, cData.upgradeLevel + 1);
+        NotificationSetting.SetLocalNotification(NotificationSetting.NOTIFICATION_TYPE.STORAGE, GetRequiredTime(), cData.buildBeginDateTime, cMaster.id, cData.upgradeLevel + 1);
 
 		// コイン消費処理
 		DApiReceiverData.playerData.statusInfo.coins[DApiReceiverData.playerData.nowEraId - 1] -= cMaster.coinsToBuy;

@@ -3,22 +3,29 @@ using System.Diagnostics;
 using System.IO;
 using System.Text.Json.Nodes;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>Runs the start (examples/Host) as its own process with typed commands, as a player would.</summary>
 public static class HostRun
 {
 	/// <summary>Runs the commands with the given device store (a PlayerPrefs file) and returns all it printed.</summary>
-	public static string Run(string prefsFile, string serverUrl, params string[] commands)
+	public static string Run(string prefsFile, string serverUrl, params string[] commands) => Run(null, prefsFile, serverUrl, commands);
+
+	/// <summary>The same with more settings for the process (e.g. DEVICE_ID, FACEBOOK_USER).</summary>
+	public static string Run(System.Collections.Generic.IDictionary<string, string> env, string prefsFile, string serverUrl, params string[] commands)
 	{
 		string cmds = Path.GetTempFileName();
 		File.WriteAllLines(cmds, commands);
 		var psi = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" \"{cmds}\"")
 		{ RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
 		psi.Environment["PLAYERPREFS_FILE"] = prefsFile;
-		if (serverUrl != null) psi.Environment["WWW_REDIRECT"] = serverUrl;
+		if (env != null) foreach (var kv in env) psi.Environment[kv.Key] = kv.Value;
+		if (serverUrl != null) psi.Environment["WWW_REDIRECT"] = serverUrl; else psi.Environment.Remove("WWW_REDIRECT");
 		using var p = Process.Start(psi);
 		var err = p.StandardError.ReadToEndAsync();
-		string text = p.StandardOutput.ReadToEnd();
-		p.WaitForExit();
+		var output = p.StandardOutput.ReadToEndAsync();
+		if (!p.WaitForExit(180000)) p.Kill(true);
+		string text = output.Result;
 		return text + err.Result;
 	}
 

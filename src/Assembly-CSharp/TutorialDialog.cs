@@ -197,7 +197,7 @@ public class TutorialDialog : Dialog {
                         {
                             Nest n = GameObjectList.nest.GetComponentInChildren<Nest>();
                             n.goAllowObject.SetActive(true);
-                            StartCoroutine(n.FocusOn());
+                            n.StartCoroutine(n.FocusOn());
 
                         }
                         else

@@ -22,7 +22,7 @@ public class Nest : ObjectCollider {
 		}
 		cMaster = DApiReceiverData.masterNestLists[cData.masterId - 1];
 		cStand = traGraphicsRoot.GetComponentInChildren<NestEggPoint>();
-		for(int i=1; i < cMaster.id; i++) {
+		for(int i=1; CurrentPlayer.IsPlayer() && i < cMaster.id; i++) {
 			GoalsDirector.CheckGoal(GoalsDirector.GOAL_TYPE.NEST_UPGRADE,i,1);
 		}
 		GameObjectList.nest = transform.parent.gameObject;
@@ -40,7 +40,7 @@ public class Nest : ObjectCollider {
 		// roll back datas
 		if (cData.dinosaurDatas != null) {
 			foreach (NestItem cEggData in cData.dinosaurDatas) {
-				cEggs[cEggData.index] = cStand.eggs[cEggData.index].gameObject.AddComponent<Egg>();
+				cEggs[cEggData.index] = (Egg)cStand.eggs[cEggData.index].gameObject.AddComponent(this is FriendNest ? typeof(FriendEgg) : typeof(Egg));
 				cEggs[cEggData.index].Init(cEggData);
 				cStand.SetEggs(cEggData.index, cEggData.dinosaurMasId);
 

@@ -222,12 +222,12 @@ namespace DinosaurServer
 			return new JObject { ["giftId"] = g.giftId };
 		}
 
-		/// <summary>receiveGift: the listed gifts are received; answers the gifts still waiting for me.</summary>
+		/// <summary>receiveGift: the listed gifts are received; answers the gifts still waiting for me. An id with no player
+		/// has none: the client asks after every login, also a social login that found no player yet (id 0).</summary>
 		public JArray ReceiveGifts(int id, IEnumerable<int> received)
 		{
-			Player me = Live(id);
-			foreach (int gid in received) { Gift g = gifts.Find(x => x.giftId == gid && x.to == me.id); if (g != null) g.status = 2; }
-			return new JArray(gifts.Where(g => g.to == me.id && g.status == 1).Select(g => new JObject {
+			foreach (int gid in received) { Gift g = gifts.Find(x => x.giftId == gid && x.to == id); if (g != null) g.status = 2; }
+			return new JArray(gifts.Where(g => g.to == id && g.status == 1).Select(g => new JObject {
 				["giftId"] = g.giftId, ["friendName"] = players.Find(p => p.id == g.from).Name ?? "", ["status"] = g.status }));
 		}
 

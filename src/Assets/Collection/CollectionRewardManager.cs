@@ -53,7 +53,7 @@ public class CollectionRewardManager {
 
         for (int i = 0; i < md.Length; i++)
             if (DinosaurLib.DApiReceiverData.playerData.nowEraId == md[i].eraId
-                && DinosaurLib.DApiReceiverData.playerData.collectionReward[i] == 0 && md[i].collectId != null)
+                && DinosaurLib.DApiReceiverData.playerData.collectionReward[i] == 0 && CheckExistReward(md[i]))
                 return true;
 
         return false;

@@ -16,6 +16,7 @@ public class MapDataMaker : MonoBehaviour {
 		string strTotal = string.Empty;
 	    while ((inReadLine = stream.ReadLine()) != null)
 		{
+			inReadLine += ",";
 			strTotal += "\"";
 			int i = -1;
 			while(i < inReadLine.Length -1)
@@ -30,6 +31,7 @@ public class MapDataMaker : MonoBehaviour {
 					strTotal += '0';
 					i += 2;
 				}
+				else ++i;
 			}
 			strTotal += "\\n\" + \n";
 		}

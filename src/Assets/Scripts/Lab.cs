@@ -418,6 +418,7 @@ public class Lab : ObjectCollider {
 		
 		goExpAlert.active = false;
 		goProgressBar.SetActive( false );
+		DinosaurLib.DApiReceiverData.playerData.totalExp += cMaster.exp;
 
 		MainGUI.GetMainGUI().StartCoroutine( MainGUI.GetMainGUI().SelectLabObject( this ) );
 

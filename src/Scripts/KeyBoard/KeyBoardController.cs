@@ -71,7 +71,7 @@ public class KeyBoardController : MonoBehaviour
 				SetMode(Mode.ALPHABET);
 				TipsGUI.SetRenderingRect(this.GetComponentInChildren<Camera>());
 				_doubleClick = 0;
-				if(word!=null || word.Length == 0){
+				if(word!=null && word.Length != 0){
 						_shift = Shift.OFF;
 						_shiftImage.spriteName = SHIFT_NAME[(int)_shift];
 				}else{

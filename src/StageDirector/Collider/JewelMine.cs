@@ -231,7 +231,7 @@ public class JewelMine : ObjectCollider {
 		
 		DestroyPath();
 		
-		MappingObject(this.transform, MapData.ObjectType.COIN_POT);
+		MappingObject(this.transform, MapData.ObjectType.JEWEL_MINE);
 		
 		SoundManager.PlaySE(SoundManager.SE_TYPE.OBJECT_PLACE, false, 1f);
 	}

@@ -252,7 +252,7 @@ public class SummonerGUI : MonoBehaviour
 
         MainGUI.GetMainGUI().transform.root.gameObject.SetActive(true);
 
-        Destroy(this.gameObject);
+        Destroy(this.transform.root.gameObject);
 
         nest.Upgrade();
         

@@ -34,7 +34,7 @@ public class BillingManager : MonoBehaviour
 	private static BillingManager _billingManager;
 	/// <summary>ストアの通貨</summary>
 	public static CurrencyType localCurrency = CurrencyType.OTHER;
-	/// <summary>この時代の課金アイテムのストア価格 (0はストアから価格が来ていない)</summary>
+	/// <summary>この時代の課金アイテムのストア価格、時代の中の番号順 (id - (時代-1)*24 - 1。0はストアから価格が来ていない)</summary>
 	public static float[] localValues = new float[0];
 
 	/// <summary>購入を依頼中のプロダクトID</summary>
@@ -82,13 +82,7 @@ public class BillingManager : MonoBehaviour
 	/// </summary>
 	public void StartCheckInfo()
 	{
-		PlayerData p = DApiReceiverData.playerData;
-		int num = 0;
-		if (p != null && DApiReceiverData.masterPurchaseLists != null && p.nowEraId >= 1 && p.nowEraId <= DApiReceiverData.masterPurchaseLists.Length
-			&& DApiReceiverData.masterPurchaseLists[p.nowEraId - 1].items != null) {
-			num = DApiReceiverData.masterPurchaseLists[p.nowEraId - 1].items.Length;
-		}
-		if (localValues.Length != num) localValues = new float[num];
+		if (localValues.Length != ERA_ITEM_NUM) localValues = new float[ERA_ITEM_NUM];
 
 		float[] limitedPrices = new float[LimitedTimeManager.VALUE_ID.Length];
 		for (int i = 0; i < limitedPrices.Length; i++) {

@@ -761,6 +761,7 @@ public class Shop : MonoBehaviour
             case "Expansions":
             case "Coin":
             case "Jewel":
+            case "Food":
                 switch (name)
                 {
                     case "Values":
@@ -788,6 +789,10 @@ public class Shop : MonoBehaviour
                     case "Jewel":
                         pageProp._category = PageProperty.Category.VALUES;
                         pageProp._sort = PageProperty.Sort.JEWEL;
+                        break;
+                    case "Food":
+                        pageProp._category = PageProperty.Category.VALUES;
+                        pageProp._sort = PageProperty.Sort.FOOD;
                         break;
                 }
                 StartCoroutine(InitPage(pageProp));

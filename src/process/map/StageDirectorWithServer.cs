@@ -524,7 +524,7 @@ public class StageDirectorWithServer : MonoBehaviour
             campData.dinosaurNo = new System.DateTime();
             campData.resultDinosaurMasId = 0;
             campData.no = 1;
-            campData.masterId = 1;
+            campData.masterId = master.id;
 
             ExploreCamp campClone = (ExploreCamp)cObjClone;
             campClone.cData = campData;
@@ -541,7 +541,7 @@ public class StageDirectorWithServer : MonoBehaviour
             labData.baseBDinosaurId = new System.DateTime();
             labData.resultDinosaurMasId = 0;
             labData.status = 0;
-            labData.masterId = 1;
+            labData.masterId = master.id;
             labData.no = 1;
 
             Lab labClone = (Lab)cObjClone;

@@ -1,6 +1,7 @@
 // Stand-in for Prime31's P31RestKit core (namespace Prime31): P31Error, HTTPVerb, JsonObject and the Facebook
 // Graph client. The Graph client answers from the signed-in stand-in user (see FacebookAndroid): "me" gives
-// {id, name} with the FACEBOOK_USER name as both, and a request for friends gives an empty friend list.
+// {id, name} with the FACEBOOK_USER name as both, and a request for friends lists the ids in the setting
+// FACEBOOK_FRIENDS (comma-separated; none when unset), each named as its id, without a picture.
 using System;
 using System.Collections.Generic;
 
@@ -46,9 +47,20 @@ namespace Prime31
 			foreach (string field in TopFields(path))
 			{
 				if (field == "name") me["name"] = user;
-				if (field == "friends") me["friends"] = new JsonObject { { "data", new List<object>() } };
+				if (field == "friends") me["friends"] = new JsonObject { { "data", Friends() } };
 			}
 			completion(null, me);
+		}
+
+		static List<object> Friends()
+		{
+			List<object> list = new List<object>();
+			foreach (string id in (Environment.GetEnvironmentVariable("FACEBOOK_FRIENDS") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				JsonObject picture = new JsonObject { { "data", new JsonObject { { "is_silhouette", true }, { "url", "" } } } };
+				list.Add(new JsonObject { { "id", id.Trim() }, { "name", id.Trim() }, { "picture", picture } });
+			}
+			return list;
 		}
 
 		/// <summary>The top-level names of "fields=a,b.fields(c,d)" (all of id,name when none are asked for).</summary>

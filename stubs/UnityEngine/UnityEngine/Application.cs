@@ -12,7 +12,24 @@ namespace UnityEngine
 		/// <summary>env UNITY_PLATFORM (a RuntimePlatform name), else Android</summary>
 		public static RuntimePlatform platform =>
 			Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		/// <summary>the device's network: the only address the game may reach is WWW_REDIRECT's, so it is reachable while that
+		/// address takes a connection (a stopped server is a network that is down); reachable when no address is set</summary>
+		public static NetworkReachability internetReachability
+		{
+			get
+			{
+				string redirect = Environment.GetEnvironmentVariable("WWW_REDIRECT");
+				if (string.IsNullOrEmpty(redirect)) return NetworkReachability.ReachableViaLocalAreaNetwork;
+				Uri u = new Uri(redirect);
+				try
+				{
+					using var c = new System.Net.Sockets.TcpClient();
+					if (u.IsLoopback && c.ConnectAsync(u.Host, u.Port).Wait(1000) && c.Connected) return NetworkReachability.ReachableViaLocalAreaNetwork;
+				}
+				catch (AggregateException) { }
+				return NetworkReachability.NotReachable;
+			}
+		}
 		/// <summary>the last address OpenURL was asked to show (nothing is opened)</summary>
 		public static string openedURL;
 		public static void OpenURL(string url) => openedURL = url;

@@ -57,7 +57,8 @@ namespace UnityEngine
 				case WWW w: www = w; break;
 				case Coroutine c: waitFor = c; break;
 				case IEnumerator e: waitFor = owner.StartCoroutine(e); if (waitFor == null) resumeFrame = Time.frameCount + 1; break;
-				default: resumeFrame = Time.frameCount + 1; break;
+				// next frame, in the order the coroutines yielded (a loop waiting on another's flag sees it set that frame)
+				default: resumeFrame = Time.frameCount + 1; EngineHost.coroutines.Remove(this); EngineHost.coroutines.Add(this); break;
 			}
 		}
 

@@ -83,7 +83,7 @@ namespace UnityEngine
 		{
 			GameObject s = st.gameObject;
 			GameObject g = new GameObject(s.name, parent);
-			g.tag = s.tag; g.layer = s.layer; g.ownPlaceholder = s.ownPlaceholder; g.activeSelfRaw = s.activeSelfRaw;
+			g.tag = s.tag; g.layer = s.layer; g.ownPlaceholder = parent == null ? s.isPlaceholder : s.ownPlaceholder; g.activeSelfRaw = s.activeSelfRaw;
 			Transform t = g.transform;
 			t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
 			map[s] = g; map[st] = t;

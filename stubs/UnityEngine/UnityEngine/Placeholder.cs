@@ -30,22 +30,26 @@ namespace UnityEngine
 		}
 
 		/// <summary>A component added to a placeholder: its null GameObject/Component fields (public or [SerializeField],
-		/// declared in the game script and its bases) get placeholder children named after the field; a null array of them gets 3.</summary>
+		/// declared in the game script and its bases) get placeholder children named after the field; a null array of them gets 3, the empty elements of a sized one are filled.</summary>
 		internal static void FillFields(Component c)
 		{
+			// a game script added beside another is the game's own AddComponent at run time (EggsButton on a menu button), not the prefab's
+			foreach (Component o in c.gameObject.components) if (o != c && o.GetType().Assembly != engine && c.GetType().Assembly != engine) return;
 			filling.Add(c);
 			try
 			{
 				for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.GetValue(c) != null) continue;
+						if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
 						Type ft = f.FieldType;
-						if (Fillable(ft)) f.SetValue(c, Make(c.gameObject, f.Name, ft));
+						object v = f.GetValue(c);
+						if (v == null && Fillable(ft)) f.SetValue(c, Make(c.gameObject, f.Name, ft));
 						else if (ft.IsArray && ft.GetArrayRank() == 1 && Fillable(ft.GetElementType()))
 						{
-							Array a = Array.CreateInstance(ft.GetElementType(), ArrayLength);
-							for (int i = 0; i < ArrayLength; i++) a.SetValue(Make(c.gameObject, f.Name + i, ft.GetElementType()), i);
+							// an array the script sizes itself (new GameObject[2]) keeps its length: the prefab filled its elements
+							Array a = (Array)v ?? Array.CreateInstance(ft.GetElementType(), ArrayLength);
+							for (int i = 0; i < a.Length; i++) if (a.GetValue(i) == null) a.SetValue(Make(c.gameObject, f.Name + i, ft.GetElementType()), i);
 							f.SetValue(c, a);
 						}
 					}

@@ -160,7 +160,7 @@ public class TipsGUI : MonoBehaviour {
 	public void Init(InitMode mode){
     if (CheckFirstPlay())
     {
-      StartCoroutine(FirstPlayWord());
+      StartCoroutine("FirstPlayWord");
     }
     else {
       SetTipsList();

@@ -154,7 +154,7 @@ public class EggGoalManager {
             {
                 DApiReceiverData.playerData.hatchGoal[dinosaurId - 1] = (int)GOAL_STATUS.FINISH;
             }
-            if (dinosaur.rewardCoin == 0 && dinosaur.rewardExp == 0 && dinosaur.rewardFood == 0 && dinosaur.rewardJewel == 0)
+            else if (dinosaur.rewardCoin == 0 && dinosaur.rewardExp == 0 && dinosaur.rewardFood == 0 && dinosaur.rewardJewel == 0)
             {
                 DApiReceiverData.playerData.hatchGoal[dinosaurId - 1] = (int)GOAL_STATUS.FINISH;
             }

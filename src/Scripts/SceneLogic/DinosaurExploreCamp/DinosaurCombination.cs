@@ -203,7 +203,7 @@ namespace DinosaurLib
 						}
 
 						int resultratio = cRandom.Next(100);
-						if (w.ratio >= resultratio)
+						if (w.ratio > resultratio)
 						{
 							firstresult = resultDinosaurMasId;
 

@@ -22,7 +22,7 @@ public class LoginSample : MonoBehaviour {
 		DebugPlayMode.Log("CheckFirstLogin  result:" + GameAuthentication.CheckFirstLogin());
 		GameAuthentication.SetLoginOk();
 
-		DApiAccess apiAccess = new DApiAccess (this.gameObject, @"MFailReceiver");
+		DApiAccess apiAccess = new DApiAccess (this.gameObject, @"logoutMsg");
 		StartCoroutine(apiAccess.GetDinosaurMstInfo());
 
 		aaa n2 = new aaa() ;

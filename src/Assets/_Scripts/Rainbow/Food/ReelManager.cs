@@ -412,7 +412,7 @@ public class ReelManager : MonoBehaviour {
                         if (CurrentPlayer.playerData.statusInfo.jewels >= retryNum[1])
                         {
                             CurrentPlayer.playerData.statusInfo.jewels -= retryNum[1];
-                            patterns[2] = GetPattern(masterID, patterns[0]);
+                            patterns[2] = GetPattern(masterID, patterns[1]);
                             StartCoroutine(Retry(1, patterns[2], patterns[0] == EnumFoodResearchSlot.REEL_7 && patterns[1] == EnumFoodResearchSlot.REEL_7));
                             Destroy(retryButtons[1]);
                         }
@@ -608,7 +608,7 @@ public class ReelManager : MonoBehaviour {
             
         ActionManager.Start();
         SetStartButtonColor(true);
-        StartCoroutine(slotReels[reelNum + 1].StartRotate(fSpeed, pattern, is77, false, is77 && pattern == EnumFoodResearchSlot.REEL_7));
+        StartCoroutine(slotReels[reelNum + 1].StartRotate(fSpeed, pattern, false, is77, is77 && pattern == EnumFoodResearchSlot.REEL_7));
 
         yield return new WaitForSeconds(0.8f);
 

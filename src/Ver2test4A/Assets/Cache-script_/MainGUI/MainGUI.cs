@@ -28,7 +28,8 @@ public class MainGUI : MonoBehaviour {
 	private const string RESEARCH_PATH = "Prefab/ResearchPage/ResearchPage";
 	private const string HISTORY_PATH = "Prefab/History/History";
 	private const string COLLECTION_PATH = "Prefab/Collection/Collection";
-	private const int ALL_ATTRIBUTE = 100;
+	/// <summary>図鑑の「すべて」の属性(100 は NEO)</summary>
+	private const int ALL_ATTRIBUTE = 0;
 
 	/// <summary>メニューボタン(左から2,3,4番目)を指す矢印の位置</summary>
 	public static readonly Vector3 OBJECT_BUTTON_ARROW_POSITION2 = new Vector3(-185f, 150f, 0f);
@@ -40,6 +41,8 @@ public class MainGUI : MonoBehaviour {
 	public static readonly Vector3 PLACE_IN_HABITAT_ARROW_POSITION = new Vector3(0f, 60f, 0f);
 	private static readonly Vector3 SHOP_BUTTON_ARROW_POSITION = new Vector3(-67f, 150f, 0f);
 	private static readonly Vector3 ERA_LIST_ARROW_POSITION = new Vector3(200f, -60f, 0f);
+	private static readonly Vector3 GOAL_BUTTON_ARROW_POSITION = new Vector3(-400f, 250f, 0f);
+	private static readonly Vector3 COLLECTION_BUTTON_ARROW_POSITION = new Vector3(-400f, 160f, 0f);
 	#endregion
 
 	#region Field
@@ -66,6 +69,11 @@ public class MainGUI : MonoBehaviour {
 
 	private MainSelection _selection;
 	private int nSelectionCount;
+	/// <summary>表示しているプレイヤーレベル(上がったらレベルアップダイアログ)</summary>
+	private int nPlayerLv;
+	/// <summary>最後に案内したチュートリアルのイベントと手順カウント</summary>
+	private int nTutorialEvent = -2;
+	private int nTutorialCount = -2;
 	#endregion
 
 	#region Unity
@@ -114,6 +122,8 @@ public class MainGUI : MonoBehaviour {
 		{
 			GiftManager.NotificationMainGUI();
 		}
+		// ダイアログが閉じている時に、進んだチュートリアルの手順を案内する
+		if (anchor == 0 && !ActionManager.action) CheckTutorialID();
 	}
 
 	void OnDestroy()
@@ -135,17 +145,19 @@ public class MainGUI : MonoBehaviour {
 		_coinLabel.text = string.Format("{0:#,0}", player.statusInfo.coins[era]);
 		_jewelLabel.text = string.Format("{0:#,0}", player.statusInfo.jewels);
 		_foodLabel.text = string.Format("{0:#,0}", player.statusInfo.foods[era]);
-		_levelLabel.text = CalcPlayerLv.CalcLv().ToString();
+		int lv = CalcPlayerLv.CalcLv();
+		_levelLabel.text = lv.ToString();
+		if (nPlayerLv > 0 && lv > nPlayerLv && CurrentPlayer.IsPlayer()) SetLevelUpDialog(lv);
+		nPlayerLv = lv;
 		_expLabel.text = string.Format("{0:#,0}", player.totalExp);
-		for (int e = 3; e > 1; e--)
+		// 時代 e は、前の時代の新時代の拡張(expansionFlag 2)が完了していれば解放済み
+		releaseEra = player.nowEraId;
+		for (int e = 1; e < 3 && e < DApiReceiverData.masterExpands.Length; e++)
 		{
-			if (player.nowEraId >= e || PlayerPrefs.HasKey(string.Format("KEY_NEST_DATA_LISTS_{0}", e)))
-			{
-				releaseEra = e;
-				return;
-			}
+			ExpansionInfo info = player.expansionInfo[e - 1];
+			if (info.no > 0 && info.status == (int)ExpansionProgress.COMPLETE && DApiReceiverData.masterExpands[e - 1].expandConditions[info.no - 1].expansionFlag == 2 && releaseEra < e + 1)
+				releaseEra = e + 1;
 		}
-		releaseEra = 1;
 	}
 
 	/// <summary>
@@ -176,7 +188,13 @@ public class MainGUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 今のチュートリアルで押す場所に矢印を出す
+	/// チュートリアルの手順(イベント, 手順カウント)が変わったら、その手順のモニカの案内・矢印を出す。
+	/// 案内のOK(TutorialDialog)で手順カウントが進む手順と、案内を閉じたらこちらで次のイベントへ進める手順がある。
+	///  0, 6, 10, 11, 12, 19, 26 … 案内1つ(OKで進む)　30 … 案内3つ → ショップへの矢印
+	///  4 … 案内 → 恐竜登場(AppearDialog) → 巣　5, 21, 22 … 案内を閉じたら 6, 33, 23 へ
+	///  31, 33, 8, 23, 24, 25 … 案内を閉じたら建物・お邪魔物をタップ(カウント1)　32, 7, 14, 28, 16 … 案内 → ショップへの矢印
+	///  15, 29 … 案内 → 拡張のページを開く(17 はすぐ開く)　27 … 案内 → 目標ダイアログで報酬を受け取るまで閉じられない(カウント3)　18 … 時代リストへの矢印、新しい時代に着いたら案内(カウント-1, OKで34)
+	///  34 … 図鑑ボタンへの矢印(図鑑ページで案内)
 	/// </summary>
 	public void CheckTutorialID()
 	{
@@ -185,25 +203,90 @@ public class MainGUI : MonoBehaviour {
 			tutorialArrow.gameObject.SetActive(false);
 			return;
 		}
-		switch (TutorialController.GetCurrentTutorialEvent())
+		int nEvent = TutorialController.GetCurrentTutorialEvent();
+		int nCount = TutorialController.tutorialCount;
+		if (nEvent == nTutorialEvent && nCount == nTutorialCount) return;
+		nTutorialEvent = nEvent;
+		nTutorialCount = nCount;
+		switch (nEvent)
 		{
 			case TutorialController.EVENT_TUTORIAL_INTRO:
-				SetTutorialDialog(new string[] { TutorialController.GetTutorialWard(TutorialController.EVENT_TUTORIAL_INTRO, 0) });
+			case 6:
+			case 10:
+			case 11:
+			case 12:
+			case 19:
+			case 26:
+				if (nCount == 0) SetTutorialStepDialog(nEvent, 0);
 				break;
-			case 18:
-				SetTutorialArrow(ERA_LIST_ARROW_POSITION + (TutorialController.tutorialCount > 0 ? Vector3.down * 86f : Vector3.zero), TutorialArrow.DIRECTION_DOWN);
+			case 15:
+			case 17:
+			case 29:
+				// 買った拡張の完了(SPEED UP / FINISH)はショップの拡張のページで(ショップボタンはこの間押せない)
+				if (nCount == 0 && nEvent != 17) SetTutorialStepDialog(nEvent, 0, 1);
+				else if (nCount < 2)
+				{
+					TutorialController.tutorialCount = 2;
+					StartCoroutine(MakeShopPage(Shop.PageProperty.Category.EXPANSIONS, Shop.PageProperty.Sort.NOATTRIBUTE));
+				}
 				break;
-			case 1:
-			case 2:
+			case 30:
+				if (nCount < 3) SetTutorialStepDialog(nEvent, nCount);
+				else if (nCount == 3) SetTutorialArrow(SHOP_BUTTON_ARROW_POSITION, TutorialArrow.DIRECTION_DOWN);
+				break;
+			case 4:
+				if (nCount == 0) SetTutorialStepDialog(nEvent, 0);
+				else if (nCount == 1) MakeDialog<AppearDialog>("AppearDialog").Initialize();
+				break;
+			case 5:
+			case 21:
+			case 22:
+				if (nCount == 0) SetTutorialStepDialog(nEvent, 0, nEvent == 22 ? 1 : 0);
+				else if (nCount == (nEvent == 22 ? 2 : 1)) TutorialController.SetNextTutorialEvent(nEvent == 5 ? 6 : nEvent == 21 ? 33 : 23);
+				break;
+			case 31:
+			case 33:
+			case 8:
+			case 23:
+			case 24:
+			case 25:
+				if (nCount == 0) SetTutorialStepDialog(nEvent, 0, 1);
+				else if (nEvent == TutorialController.EVENT_TUTORIAL_COIN && nCount == 3) TutorialController.SetNextTutorialEvent(7);
+				break;
 			case 7:
 			case 14:
 			case 16:
 			case 28:
-			case 30:
 			case 32:
-				SetTutorialArrow(SHOP_BUTTON_ARROW_POSITION, TutorialArrow.DIRECTION_DOWN);
+				// ショップボタンが押せるカウント(NoneSelection)まで進めて矢印
+				if (nCount == 0) SetTutorialStepDialog(nEvent, 0, nEvent == 7 ? 5 : 1);
+				else if (nCount == (nEvent == 7 ? 5 : 1)) SetTutorialArrow(SHOP_BUTTON_ARROW_POSITION, TutorialArrow.DIRECTION_DOWN);
+				break;
+			case 27:
+				if (nCount == 0) SetTutorialStepDialog(nEvent, 0, 3);
+				else if (nCount == 3) SetTutorialArrow(GOAL_BUTTON_ARROW_POSITION, TutorialArrow.DIRECTION_DOWN);
+				break;
+			case 18:
+				if (CurrentPlayer.playerData.nowEraId > 1)
+				{
+					if (nCount != -1) SetTutorialStepDialog(nEvent, 0, -1);
+				}
+				else SetTutorialArrow(ERA_LIST_ARROW_POSITION + (nCount > 0 ? Vector3.down * 86f : Vector3.zero), TutorialArrow.DIRECTION_DOWN);
+				break;
+			case 34:
+				SetTutorialArrow(COLLECTION_BUTTON_ARROW_POSITION, TutorialArrow.DIRECTION_DOWN);
 				break;
 		}
+	}
+
+	/// <summary>
+	/// 手順のモニカの案内(文言 TutorialWard_イベント_番号)を出す。nextCountが0以外なら、案内を閉じた後の手順カウントにする
+	/// </summary>
+	private void SetTutorialStepDialog(int nEvent, int index, int nextCount = 0)
+	{
+		tutorialArrow.gameObject.SetActive(false);
+		SetTutorialDialog(new string[] { TutorialController.GetTutorialWard(nEvent, index) });
+		if (nextCount != 0) TutorialController.tutorialCount = nextCount;
 	}
 
 	/// <summary>
@@ -547,10 +630,14 @@ public class MainGUI : MonoBehaviour {
 	/// </summary>
 	private IEnumerator SelectObject<T>(ObjectCollider obj, MoveSelection.BuildType type, System.Action<T> init) where T : MainSelection
 	{
-		if (!CurrentPlayer.IsPlayer()) return MakeSelection<NoneSelection>(s => { });
-		if (obj.eState == ObjectCollider.State.STATE_SHOP) return MakeSelection<ShopSelection>(s => s.Initalize(obj.gameObject));
-		if (obj.eState == ObjectCollider.State.STATE_MOVE) return MakeSelection<MoveSelection>(s => s.Initalize(obj.gameObject, type));
-		return MakeSelection<T>(init);
+		// 呼んだ側(MSelectObject)が状態を変え終わってから選ぶ：購入・移動を確定した施設は FocusOn で STATE_CENTERING になっている
+		int no = ++nSelectionCount;
+		yield return 0;
+		if (no != nSelectionCount) yield break;
+		if (!CurrentPlayer.IsPlayer()) yield return StartCoroutine(MakeSelection<NoneSelection>(s => { }));
+		else if (obj.eState == ObjectCollider.State.STATE_SHOP) yield return StartCoroutine(MakeSelection<ShopSelection>(s => s.Initalize(obj.gameObject)));
+		else if (obj.eState == ObjectCollider.State.STATE_MOVE) yield return StartCoroutine(MakeSelection<MoveSelection>(s => s.Initalize(obj.gameObject, type)));
+		else yield return StartCoroutine(MakeSelection<T>(init));
 	}
 
 	/// <summary>
@@ -759,6 +846,17 @@ public class MainGUI : MonoBehaviour {
 	public void SetTutorialDialog(string[] texts)
 	{
 		MakeDialog<TutorialDialog>("TutorialDialog").Initalize(texts);
+		// コイン回収の案内(Habitat)を閉じたらフードハウスの手順へ
+		if (TutorialController.GetCurrentTutorialEvent() == TutorialController.EVENT_TUTORIAL_COIN && TutorialController.tutorialCount == 2) TutorialController.tutorialCount++;
+	}
+
+	/// <summary>
+	/// レベルアップ：上がった日時を記録してダイアログを出す
+	/// </summary>
+	public void SetLevelUpDialog(int level)
+	{
+		DApiReceiverData.playerData.levelUpTime[level - 1] = DinoDateTime.GetDinosaurPstTime();
+		MakeDialog<LevelUpDialog>("LevelUpDialog").Initalize(level);
 	}
 
 	public void SetGiftDialog(GiftReceiveData gift)

@@ -393,7 +393,6 @@ public class ExploreCamp : ObjectCollider
 			UnityEngine.Object.Destroy(this.traGraphicsRoot.Find("graphics").gameObject);
 			this.BuildingGraphics(this.cMaster.squareSize);
 			this.goProgressBar.SetActive(true);
-			DApiReceiverData.playerData.totalExp += (int)this.cMaster.exp;
 		}
 		else
 		{

@@ -67,7 +67,7 @@ public class NestSelection : MainSelection
 				button = Instantiate(prefab) as GameObject;
 				SetButtonImage(button,_prefab, "icon_main_cancel" , false);
 				button.name = "cancel" ;
-				SetButtonName(button, Localization.instance.Get("MainPageBuyEggButton") );     
+				SetButtonName(button, Localization.instance.Get("MainPageCancelButton") );     
 				SetButtonPostion(button, _buttonNo);
 			}
 		return;

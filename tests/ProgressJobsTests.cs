@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+/// <summary>Progress (issue 14): goals (J35), the collection (J36), era history (J37), the first-play tutorial (J38).</summary>
+public class ProgressJobsTests
+{
+	static readonly string[] START = { "wait 10", "alert LATER", "wait 10" };
+
+	/// <summary>A player who played the first play and finished the tutorial (and whose device data is edited), started again with the commands; returns the device data after quitting.</summary>
+	static JsonObject PlayAfterTutorial(Action<JsonObject, JsonObject> edit, out string output, params string[] commands)
+	{
+		var server = new DinosaurServer.GameServer();
+		string url = server.Start(), prefs = HostRun.NewPrefs();
+		try
+		{
+			HostRun.Run(prefs, url, HostRun.FIRST_PLAY.Append("quit").ToArray());
+			HostRun.SetPlayerField(prefs, "tutorialClearId", 20);
+			JsonObject saved = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
+			JsonObject player = JsonNode.Parse((string)saved["KEY_PLAYER_DATA"]).AsObject();
+			edit?.Invoke(saved, player);
+			saved["KEY_PLAYER_DATA"] = player.ToJsonString();
+			File.WriteAllText(prefs, saved.ToJsonString());
+			output = HostRun.Run(prefs, url, START.Concat(commands).Append("quit").ToArray());
+			saved = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
+			saved["player"] = JsonNode.Parse((string)saved["KEY_PLAYER_DATA"]);
+			return saved;
+		}
+		finally { server.Stop(); File.Delete(prefs); }
+	}
+
+	[Fact]
+	public void J35_GoalCountsAnEggBoughtThenSkippedWithJewelsAndClaimed()
+	{
+		JsonObject saved = PlayAfterTutorial(null, out string output,
+			"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Eggs", "wait 3",
+			"tap ItemCardTriassicEggs(Clone)#0", "wait 3", "tap ShopInfoDialogTriassicEggs(Clone)/Buy", "wait 3",
+			"tap MainGUICamera/Goal", "wait 2", "tap GoalDialog(Clone)/all", "wait 2", "show",
+			"tap 100101List011/skipButton", "wait 2", "tap FinishDialog(Clone)/yes", "wait 2",
+			"tap 100101List011/claimButton", "wait 2");
+		Assert.Contains("skipJewel \"1/2\"", output);
+		JsonNode goal = saved["player"]["playerGoals"][10]["items"][0];
+		Assert.Equal(1, (int)goal["finish"]);
+		Assert.Equal(2, (int)goal["count"]);
+		Assert.Equal(10, (int)saved["player"]["totalExp"]);
+	}
+
+	[Fact]
+	public void J36_CollectionDetailSellsTheDetailedHintAndGivesItsRewardEggWhenTheSetIsAtLevel10()
+	{
+		// Eoraptor (4) rewards Coelophysis, Plateosaurus and Herrerasaurus (1-3) at Lv10
+		JsonObject saved = PlayAfterTutorial((device, player) => { for (int i = 0; i < 3; i++) player["dinosaurCollections"][i] = 10; }, out string output,
+			"tap MainGUICamera/Collection", "wait 3", "tap 004dino", "wait 3",
+			"tap CollectionDetail(Clone)/purchase", "wait 2", "tap HintBuyDialog(Clone)/yes", "wait 2", "show",
+			"tap CollectionDetail(Clone)/claimReward", "wait 3");
+		Assert.Contains("_name \"EORAPTOR\"", output);
+		Assert.Contains("claimRewardButton", output);
+		Assert.Equal(1, (int)saved["player"]["hintPurchase"][3]);
+		Assert.Equal(1997997997 - 5, (long)saved["player"]["statusInfo"]["jewels"]);
+		Assert.Equal(2, (int)saved["player"]["playerGoals"][12]["items"][0]["finish"]);
+		Assert.Equal(1, (int)saved["player"]["collectionReward"][3]);
+		Assert.Contains("\"dinosaurMasId\":4", (string)saved["KEY_NEST_DATA_LISTS_1"]);
+	}
+
+	[Fact]
+	public void J37_CompletedTriassicHistoryPutsItsRewardEggIntoTheNest()
+	{
+		// the Triassic missions done (17 species, both expansions, every obstacle cleared); the reward egg (49) is Jurassic
+		JsonObject saved = PlayAfterTutorial((device, player) =>
+		{
+			device["KEY_OBSTACLE_DATA_LISTS_1"] = "[]";
+			player["nowEraId"] = 2;
+			for (int i = 0; i < 17; i++) player["dinosaurCollections"][i] = 1;
+			player["expansionInfo"][0]["no"] = 2;
+			player["expansionInfo"][0]["status"] = 2;
+		}, out string output,
+			"tap NoneSelection(Clone)/tweenPosition/history", "wait 3", "tap History(Clone)/Left", "wait 2", "show",
+			"tap History(Clone)/Get", "wait 3");
+		Assert.Contains("obstacleLabel \"COMPLETE\"", output);
+		Assert.Equal(1, (int)saved["player"]["rewardGetFlag"][0]);
+		Assert.Contains("\"dinosaurMasId\":49", (string)saved["KEY_NEST_DATA_LISTS_2"]);
+	}
+
+	/// <summary>Edits the player's data kept on the device between two runs.</summary>
+	static void EditDevice(string prefs, Action<JsonObject, JsonObject> edit)
+	{
+		JsonObject saved = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
+		JsonObject player = JsonNode.Parse((string)saved["KEY_PLAYER_DATA"]).AsObject();
+		edit(saved, player);
+		saved["KEY_PLAYER_DATA"] = player.ToJsonString();
+		File.WriteAllText(prefs, saved.ToJsonString());
+	}
+
+	[Fact]
+	public void J38_TutorialRunsFromFirstPlayThroughItsGatedStepsToTheCollection()
+	{
+		var server = new DinosaurServer.GameServer();
+		string url = server.Start(), prefs = HostRun.NewPrefs();
+		string[] ok = { "tap TutorialDialog(Clone)/OK", "wait 2" };
+		int Step() => (int)JsonNode.Parse((string)JsonNode.Parse(File.ReadAllText(prefs))["KEY_PLAYER_DATA"])["tutorialClearId"];
+		try
+		{
+			// 0 → 30 (three words, the shop gated until then) → habitat 31 → finish 32 → egg 4 → 5 → 6 (name it) → 21 → 33
+			string output = HostRun.Run(prefs, url, HostRun.FIRST_PLAY.Concat(new[] { "show" }).Concat(ok).Concat(new[]
+			{
+				"tap NoneSelection(Clone)/tweenPosition/shop", "wait 2", "show" }).Concat(ok).Concat(ok).Concat(ok).Concat(new[] {
+				"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Habitats", "wait 3",
+				"tap ItemCardOthers(Clone)#0", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy", "wait 3",
+				"tap ShopSelection(Clone)/tweenPosition/ok", "wait 2" }).Concat(ok).Concat(new[] {
+				"tap HabitatBase(Clone)", "wait 3", "tap HabitatSelection(Clone)/tweenPosition/finish", "wait 2",
+				"tap FinishDialog(Clone)/yes", "wait 3" }).Concat(ok).Concat(new[] {
+				"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Eggs", "wait 3",
+				"tap ItemCardTriassicEggs(Clone)#0", "wait 3", "tap ShopInfoDialogTriassicEggs(Clone)/Buy", "wait 3" }).Concat(ok).Concat(new[] {
+				"tap AppearDialog(Clone)/CloseDialog", "wait 2", "tap Nest", "wait 3", "show",
+				"tap NestSelection(Clone)/tweenPosition/hatch", "wait 2", "tap PlaceDialog(Clone)/place", "wait 2",
+				"tap HabitatBase(Clone)", "wait 3" }).Concat(ok).Concat(ok).Concat(new[] {
+				"tap HabitatBase(Clone)", "wait 3", "tap HabitatSelection(Clone)/tweenPosition/dinoDetail", "wait 2",
+				"tap DinosaurDetailDialog(Clone)/name", "wait 2", "tap keyBoard/_alphabetType/t", "tap keyBoard/_alphabetType/o",
+				"tap keyBoard/_alphabetType/done", "wait 2", "tap DinosaurDetailDialog(Clone)/CloseDialog", "wait 2" }).Concat(ok).Concat(new[] {
+				"show", "quit" }).ToArray());
+			string[] shows = output.Split("> show");
+			Assert.Contains("ward \"TutorialWard_0_0\"", shows[2]);
+			Assert.Contains("ward \"TutorialWard_30_0\"", shows[3]);
+			Assert.DoesNotContain("Shop(Clone)", shows[3]);
+			Assert.Contains("tutorialArrow", shows[4]);
+			Assert.Contains("ward \"TutorialWard_33_0\"", shows[5]);
+			Assert.Equal(33, Step());
+
+			// 33 (coins: the stand-in's rate fills a third of the habitat in hours, so the player comes back later) → food house 7 → 8
+			// → 10 → 11 → feed 12 → 22 → obstacle #16: 23 → 24 → 25 → 26 → the goal 27 → 14
+			EditDevice(prefs, (device, player) =>
+			{
+				JsonArray habitats = JsonNode.Parse((string)device["KEY_HABITAT_DATA_LISTS_1"]).AsArray();
+				habitats[0]["savingCoin"] = 1000;
+				device["KEY_HABITAT_DATA_LISTS_1"] = habitats.ToJsonString();
+			});
+			output = HostRun.Run(prefs, url, START.Concat(new[] {
+			"tap TutorialDialog(Clone)/OK", "wait 2", "tap Beast Habitat", "wait 3", "tap TutorialDialog(Clone)/OK", "wait 2",
+			"tap TutorialDialog(Clone)/OK", "wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3",
+			"tap ShopMenu(Clone)/Factory", "wait 3", "tap ItemCardOthers(Clone)#0", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy",
+			"wait 3", "tap ShopSelection(Clone)/tweenPosition/ok", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2",
+			"tap FoodHouseBase(Clone)", "wait 3", "tap FoodHouseSelection(Clone)/tweenPosition/make foods", "wait 2", "tap _listGrid/1",
+			"wait 2", "tap TutorialDialog(Clone)/OK", "wait 2", "tap FoodHouseBase(Clone)", "wait 3",
+			"tap FoodHouseSelection(Clone)/tweenPosition/finish", "wait 2", "tap FinishDialog(Clone)/yes", "wait 3",
+			"tap TutorialDialog(Clone)/OK", "wait 2", "tap FoodHouseBase(Clone)", "wait 3", "tap TutorialDialog(Clone)/OK", "wait 2",
+			"tap Beast Habitat", "wait 3", "tap HabitatSelection(Clone)/tweenPosition/dinoDetail", "wait 2",
+			"tap DinosaurDetailDialog(Clone)/feed", "wait 1", "tap DinosaurDetailDialog(Clone)/feed", "wait 1",
+			"tap DinosaurDetailDialog(Clone)/feed", "wait 1", "tap DinosaurDetailDialog(Clone)/feed", "wait 1",
+			"tap DinosaurDetailDialog(Clone)/CloseDialog", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2",
+			"tap TutorialDialog(Clone)/OK", "wait 2", "tap Rock#7", "wait 3", "tap ObstacleSelection(Clone)/tweenPosition/eliminate",
+			"wait 3", "tap TutorialDialog(Clone)/OK", "wait 35", "tap TutorialDialog(Clone)/OK", "wait 2", "tap Rock#7", "wait 3",
+			"tap TutorialDialog(Clone)/OK", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2", "tap MainGUICamera/Goal", "wait 2",
+			"tap 000101List041/claimButton", "wait 2", "tap MonicaDialog(Clone)/CloseDialog", "wait 2",
+			"tap GoalDialog(Clone)/CloseDialog", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2",
+			"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Expansions", "wait 3", "show", "quit" }).ToArray());
+			Assert.Contains("_label_name \"Expansion 1\"", output.Split("> show").Last());
+			Assert.Equal(14, Step());
+
+			// 14 → expansions 15 → 28 → 29 → new era 16 → 17 → 18 (a player of level 10, as the stand-in's expansions ask)
+			// → Jurassic → 34: the collection page plays its tutorial animation
+			EditDevice(prefs, (device, player) => player["totalExp"] = 4500);
+			output = HostRun.Run(prefs, url, START.Concat(new[] {
+			"tap TutorialDialog(Clone)/OK", "wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3",
+			"tap ShopMenu(Clone)/Expansions", "wait 3", "tap ItemCardOthers(Clone)#0", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy",
+			"wait 3", "tap TutorialDialog(Clone)/OK", "wait 4", "tap ItemCardOthers(Clone)#0/Speedup", "wait 2",
+			"tap ShopFinishDialog(Clone)/yes", "wait 5", "wait 5", "tap MonicaDialog(Clone)/CloseDialog", "wait 2",
+			"tap TutorialDialog(Clone)/OK", "wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3",
+			"tap ShopMenu(Clone)/Expansions", "wait 3", "tap ItemCardOthers(Clone)#1", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy",
+			"wait 3", "tap TutorialDialog(Clone)/OK", "wait 4", "tap ItemCardOthers(Clone)#1/Speedup", "wait 2",
+			"tap ShopFinishDialog(Clone)/yes", "wait 10", "tap MonicaDialog(Clone)/CloseDialog", "wait 2", "tap TutorialDialog(Clone)/OK",
+			"wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Expansions", "wait 3",
+			"tap ItemCardOthers(Clone)#2", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy", "wait 3", "tap ShopFinishDialog(Clone)/yes",
+			"wait 5", "tap ItemCardOthers(Clone)#2/Speedup", "wait 2", "tap ShopFinishDialog(Clone)/yes", "wait 10",
+			"tap MonicaDialog(Clone)/CloseDialog", "wait 2", "tap MainGUICamera/JURASSIC", "wait 20", "tap TutorialDialog(Clone)/OK",
+			"wait 2", "tap MainGUICamera/Collection", "wait 5", "show", "quit" }).ToArray());
+			Assert.Contains("_animationIcon", output.Split("> show").Last());
+			Assert.Equal(34, Step());
+		}
+		finally { server.Stop(); File.Delete(prefs); }
+	}
+}
