@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using DinosaurLib;
 using DinosaurServer;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using Xunit;
 
 /// <summary>Start and account (J01–J10): version check, first play, login, device change, save, options, clock, network,
@@ -212,29 +210,20 @@ public class AccountJobsTests : IDisposable
 		Assert.Contains("_announceLabel \"Welcome to the dinosaur park! Gifts from friends arrive every day.\\nTriassic sale\"", output);
 	}
 
-	/// <summary>In-process: the buildings (habitat, egg, lab, camp, storage) call NotificationSetting; the host reaches them only
-	/// through the park's build and upgrade jobs.</summary>
+	/// <summary>A habitat bought in the shop schedules its "finished" notification and its finishing cancels it by its key; with the
+	/// habitats switch turned off in the options the next habitat schedules none.</summary>
 	[Fact]
 	public void J10_LocalNotificationsFollowTheOptionsAndAreCancelledByTheirKey()
 	{
-		EngineHost.Reset();
-		EtceteraAndroid.notifications.Clear();
-		PlayerPrefs.filePath = prefs;
-		try
-		{
-			DApiReceiverData.playerData = new PlayerData { nowEraId = 1 };
-			DApiReceiverData.masterHabitatLists = new[] { new MasterHabitat { id = 1, name = "Beast Habitat" } };
-			DateTime built = new DateTime(2026, 1, 2, 3, 4, 5), laid = built.AddHours(1);
-			Option.SetOption(Option.OPTION_TYPE.EGGS_NOTIFICATION_ENABLED, false);
-			NotificationSetting.SetLocalNotification(NotificationSetting.NOTIFICATION_TYPE.HABITAT, 60, built, 1);
-			NotificationSetting.SetLocalNotification(NotificationSetting.NOTIFICATION_TYPE.EGG, 90, laid);
-			var n = Assert.Single(EtceteraAndroid.notifications);
-			Assert.Equal((60L, "HabitatNotificationText"), (n.secondsFromNow, n.subtitle));
-			Assert.Equal(n.id, PlayerPrefs.GetInt("NotifiCationKey;" + built));
-			NotificationSetting.CancelLocalNotification(built);
-			Assert.Empty(EtceteraAndroid.notifications);
-			Assert.Equal(0, PlayerPrefs.GetInt("NotifiCationKey;" + built));
-		}
-		finally { PlayerPrefs.filePath = null; EngineHost.Reset(); }
+		Run(prefs, "", string.Join("|", HostRun.FIRST_PLAY) + "|quit");
+		HostRun.SetPlayerField(prefs, "tutorialClearId", 20);
+		string[] shown = Run(prefs, "", string.Join("|", ParkFixture.START.Concat(ParkFixture.Buy("Habitats", 0, 0))) + "|show|wait 70|show"
+			+ "|tap MapCollider|wait 2|tap NoneSelection(Clone)/tweenPosition/option|wait 1|tap OptionDialog(Clone)/Habitats|tap OptionDialog(Clone)/CloseDialog|wait 2|"
+			+ string.Join("|", ParkFixture.Buy("Habitats", 0, 576)) + "|show|quit").Split("> show");
+		Assert.Matches(@"\[notification\] \d+ in 60s: HabitatNotificationText", shown[1]);
+		Assert.DoesNotContain("[notification]", shown[2]);
+		Assert.Equal(2, shown[3].Split("HabitatBase(Clone) @").Length - 1);
+		Assert.DoesNotContain("[notification]", shown[3]);
+		Assert.Equal(0, (int)Assert.Single(Prefs(prefs), kv => kv.Key.StartsWith("NotifiCationKey;")).Value);
 	}
 }

@@ -137,6 +137,8 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 	{
 		string[] shown = Shows(f.Amy(out string prefs, "tap MainGUICamera/Jewel", "wait 5", "tap ItemCardValues(Clone)#0", "wait 5", "show"));
 		Assert.Contains("Shop(Clone)", shown[0]); // a paid purchase closes the shop
+		Assert.Contains("_label_name \"Jewels x10\"", shown[0]); // the Jewel page lists the jewel packs
+		Assert.DoesNotContain("Coins x", shown[0]);
 		JsonObject before = TwoFriends.PlayerData(f.amyPrefs), after = TwoFriends.PlayerData(prefs);
 		Assert.True(JsonNode.DeepEquals(before["statusInfo"], after["statusInfo"]));
 	}
@@ -145,9 +147,9 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 	public void ShopTakesTheFoodMessageOfTheShortageDialogToTheValuesPageByFood()
 	{
 		string[] shown = Shows(f.Amy(out _, "tap MainGUICamera/Jewel", "wait 5", "show", "tap ShopCategory(Clone)/Food", "wait 5", "show"));
-		Assert.Contains("Coins x10", shown[0]);
-		Assert.Contains("ItemCardValues", shown[1]);
-		Assert.DoesNotContain("Coins x10", shown[1]);
+		Assert.DoesNotContain("Food x10", shown[0]);
+		Assert.Contains("_label_name \"Food x10\"", shown[1]);
+		Assert.DoesNotContain("Jewels x", shown[1]);
 	}
 
 	[Fact]

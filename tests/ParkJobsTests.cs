@@ -170,7 +170,7 @@ public class ParkJobsTests : IClassFixture<ParkFixture>
 			"tap Lab", "wait 2", "tap LabSelection(Clone)/tweenPosition/finish", "wait 2", "tap FinishDialog(Clone)/yes", "wait 2", "show",
 			"tap ShortageDialog(Clone)/yes", "wait 4", "show");
 		Assert.Contains("ShortageDialog(Clone)", After(shown, "tap FinishDialog(Clone)/yes"));
-		Assert.Contains("_label_name \"Coins x10\"", After(shown, "tap ShortageDialog(Clone)/yes"));
+		Assert.Contains("_label_name \"Jewels x10\"", After(shown, "tap ShortageDialog(Clone)/yes"));
 	}
 
 	[Fact]

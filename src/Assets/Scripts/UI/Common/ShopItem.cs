@@ -105,7 +105,7 @@ public class ShopItem
             _sellFlag        = data0.sellFlag;
    
 
-            switch( _buyKind )
+            switch( _buyKind - 1 )
             {
             case (int)Shop.PageProperty.Sort.COIN : 
                     _price = ValueFromPlayerLv(data0.amount,100); 
@@ -125,7 +125,7 @@ public class ShopItem
 			default           : DebugPlayMode.LogError( "Error: Unknown Buykind = " + _buyKind ); break;
 			}
 
-			switch( _buyKind )
+			switch( _buyKind - 1 )
 			{
             case (int)Shop.PageProperty.Sort.COIN : _sort = Shop.PageProperty.Sort.COIN;  break;
             case (int)Shop.PageProperty.Sort.JEWEL: _sort = Shop.PageProperty.Sort.JEWEL; break;

@@ -147,8 +147,9 @@ public class MainGUI : MonoBehaviour {
 		_foodLabel.text = string.Format("{0:#,0}", player.statusInfo.foods[era]);
 		int lv = CalcPlayerLv.CalcLv();
 		_levelLabel.text = lv.ToString();
-		if (nPlayerLv > 0 && lv > nPlayerLv && CurrentPlayer.IsPlayer()) SetLevelUpDialog(lv);
+		int nShownLv = nPlayerLv;
 		nPlayerLv = lv;
+		if (nShownLv > 0 && lv > nShownLv && CurrentPlayer.IsPlayer()) SetLevelUpDialog(lv);
 		_expLabel.text = string.Format("{0:#,0}", player.totalExp);
 		// 時代 e は、前の時代の新時代の拡張(expansionFlag 2)が完了していれば解放済み
 		releaseEra = player.nowEraId;
