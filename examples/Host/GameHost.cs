@@ -207,8 +207,9 @@ public class GameHost
 	{
 		for (float t = 0; t < seconds - 0.0001f; t += FRAME)
 		{
+			// 通信の答えを待ってから時間を進める（遅い機械でもゲームの時間では同じ所に着く）
+			for (int n = 0; n < 10000 && WWW.pendingCount > 0; n++) System.Threading.Thread.Sleep(1);
 			EngineHost.Step(FRAME);
-			System.Threading.Thread.Sleep(1);
 		}
 	}
 

@@ -37,8 +37,13 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
+			System.Threading.Interlocked.Increment(ref pending);
 			Task.Run(() => Fetch(url, form));
 		}
+
+		static int pending;
+		/// <summary>for the host: requests under way</summary>
+		public static int pendingCount => pending;
 
 		public string url { get; }
 		public bool isDone => done;
@@ -86,6 +91,7 @@ namespace UnityEngine
 				err = e.Message;
 			}
 			done = true;
+			System.Threading.Interlocked.Decrement(ref pending);
 		}
 	}
 }
