@@ -41,63 +41,51 @@ public class UIDragPanelContents : MonoBehaviour
 	public UIDraggablePanel draggablePanel;
 }
 
-public class SpringPosition : MonoBehaviour
+public class SpringPosition : Spring
 {
-	public Vector3 target;
-	public float strength = 10f;
+	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength) { return Begin<SpringPosition>(go, pos, strength); }
 
-	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPosition sp = go.GetComponent<SpringPosition>();
-		if (sp == null) sp = go.AddComponent<SpringPosition>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.enabled = true;
-		return sp;
-	}
-
-	void Update()
-	{
-		Vector3 before = transform.localPosition;
-		Vector3 after = Spring.Step(before, target, strength);
-		transform.localPosition = after;
-		if (after == target) enabled = false;
-	}
+	void Update() { Move(); }
 }
 
-public class SpringPanel : MonoBehaviour
+public class SpringPanel : Spring
 {
-	public Vector3 target;
-	public float strength = 10f;
+	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength) { return Begin<SpringPanel>(go, pos, strength); }
 
-	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPanel sp = go.GetComponent<SpringPanel>();
-		if (sp == null) sp = go.AddComponent<SpringPanel>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.enabled = true;
-		return sp;
-	}
-
+	/// <summary>the panel's clip area moves the other way, so the contents slide under it</summary>
 	void Update()
 	{
-		Vector3 before = transform.localPosition;
-		Vector3 after = Spring.Step(before, target, strength);
-		transform.localPosition = after;
-		Vector3 moved = after - before;
+		Vector3 moved = Move();
 		UIPanel panel = GetComponent<UIPanel>();
 		if (panel != null) panel.clipRange = new Vector4(panel.clipRange.x - moved.x, panel.clipRange.y - moved.y, panel.clipRange.z, panel.clipRange.w);
-		if (after == target) enabled = false;
 	}
 }
 
-static class Spring
+/// <summary>What SpringPosition and SpringPanel share: a target the local position springs to over game time.</summary>
+public abstract class Spring : MonoBehaviour
 {
-	/// <summary>One frame of NGUI's spring: the remaining distance shrinks by exp(-strength * dt); close enough snaps.</summary>
-	public static Vector3 Step(Vector3 from, Vector3 to, float strength)
+	public Vector3 target;
+	public float strength = 10f;
+
+	protected static T Begin<T>(GameObject go, Vector3 pos, float strength) where T : Spring
 	{
-		Vector3 next = from + (to - from) * (1f - (float)Math.Exp(-strength * Time.deltaTime));
-		return (to - next).magnitude < 0.01f ? to : next;
+		T sp = go.GetComponent<T>();
+		if (sp == null) sp = go.AddComponent<T>();
+		sp.target = pos;
+		sp.strength = strength;
+		sp.enabled = true;
+		return sp;
+	}
+
+	/// <summary>One frame of NGUI's spring: the remaining distance shrinks by exp(-strength * dt); close enough snaps
+	/// and stops. Returns how far it moved.</summary>
+	protected Vector3 Move()
+	{
+		Vector3 from = transform.localPosition;
+		Vector3 next = from + (target - from) * (1f - (float)Math.Exp(-strength * Time.deltaTime));
+		if ((target - next).magnitude < 0.01f) next = target;
+		transform.localPosition = next;
+		if (next == target) enabled = false;
+		return next - from;
 	}
 }
