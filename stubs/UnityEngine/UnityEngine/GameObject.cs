@@ -94,9 +94,11 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			Check();
+			Component found = FindInChildren(typeof(T), true);
+			if (found != null || !isPlaceholder) return (T)found;
 			// a placeholder whose children already carry game scripts (a shaped prefab) gains none when probed for another
 			bool scriptBelow = typeof(T).Assembly != typeof(GameObject).Assembly && System.Linq.Enumerable.Any(GetComponentsInChildren<MonoBehaviour>(), m => m.GetType().Assembly != typeof(GameObject).Assembly);
-			return (T)(FindInChildren(typeof(T), true) ?? (scriptBelow ? null : Placeholder.Provide(this, typeof(T))));
+			return scriptBelow ? null : (T)Placeholder.Provide(this, typeof(T));
 		}
 		Component FindInChildren(Type type, bool self)
 		{
