@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
+		internal static readonly List<Animation> animations = new List<Animation>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 
 		/// <summary>Set by Application.Quit().</summary>
@@ -24,7 +25,7 @@ namespace UnityEngine
 		/// <summary>Live objects in the scene (loaded prefab templates excluded), oldest first.</summary>
 		public static IEnumerable<GameObject> AllGameObjects { get { return objects.Where(g => !g.destroyed && g.inScene).ToArray(); } }
 
-		/// <summary>One frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, OnGUI, then the frame's Destroy calls.</summary>
+		/// <summary>One frame: Start, FixedUpdate, Update, coroutines, Invoke, animation events, LateUpdate, OnGUI, then the frame's Destroy calls.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.BeginFrame(deltaTime);
@@ -39,6 +40,7 @@ namespace UnityEngine
 				if (v.rate > 0) v.due += v.rate; else invokes.Remove(v);
 				if (!Messages.SendTo(v.target, v.method, null, false)) LogError("Trying to Invoke method: " + v.target.GetType().Name + "." + v.method + " couldn't be called.");
 			}
+			foreach (Animation a in animations.ToArray()) a.Step();
 			Each("LateUpdate");
 			GUI.BeginFrame();
 			foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && mb.enabledRaw && mb.live) Messages.Call(mb, "OnGUI");
@@ -92,7 +94,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) go.DestroyTree();
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
+			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); animations.Clear(); pendingDestroy.Clear();
 			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Reset();
 			quitRequested = false;
 			errors.Clear();

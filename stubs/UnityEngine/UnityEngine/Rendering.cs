@@ -81,13 +81,36 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 	}
 
-	/// <summary>legacy animation: no clip is held, so every clip plays for a short fixed time (at its speed) of game time</summary>
+	/// <summary>a clip's events: its curves are art and are not held</summary>
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+	}
+
+	public class AnimationClip : Object
+	{
+		/// <summary>in order of time</summary>
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent evt)
+		{
+			int i = events.FindLastIndex(e => e.time <= evt.time);
+			events.Insert(i + 1, evt);
+		}
+	}
+
+	/// <summary>legacy animation: no curves are held, so every clip plays for a short fixed time (at its speed) of game time,
+	/// or until its last event; Play() plays the default clip's events, each sent to the object's scripts when the play passes its time</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		internal const float clipLength = 0.5f;
 		readonly List<AnimationState> states = new List<AnimationState> { new AnimationState("default") };
 		float playingUntil = float.NegativeInfinity;
+		AnimationClip playing;
+		float playStart, playSpeed;
+		int nextEvent;
 
+		public AnimationClip clip { get; set; }
 		public AnimationState this[string name]
 		{
 			get
@@ -98,11 +121,25 @@ namespace UnityEngine
 			}
 		}
 		public bool isPlaying => Time.time < playingUntil;
-		public bool Play() => Play(states[0].name);
-		public bool Play(string animation)
+		public bool Play() => Play(states[0].name, clip);
+		public bool Play(string animation) => Play(animation, null);
+		bool Play(string animation, AnimationClip played)
 		{
-			playingUntil = Time.time + clipLength / System.Math.Abs(this[animation].speed);
+			playSpeed = System.Math.Abs(this[animation].speed);
+			float length = played == null || played.events.Count == 0 ? 0f : played.events[played.events.Count - 1].time;
+			playingUntil = Time.time + System.Math.Max(clipLength, length) / playSpeed;
+			playing = played;
+			playStart = Time.time;
+			nextEvent = 0;
+			if (played != null && !EngineHost.animations.Contains(this)) EngineHost.animations.Add(this);
 			return true;
+		}
+		/// <summary>After Update, as Unity samples animations: the events whose time the play has passed.</summary>
+		internal void Step()
+		{
+			while (!destroyed && playing != null && nextEvent < playing.events.Count && playing.events[nextEvent].time <= (Time.time - playStart) * playSpeed)
+				go.SendMessage(playing.events[nextEvent++].functionName, SendMessageOptions.RequireReceiver);
+			if (destroyed || playing == null || nextEvent >= playing.events.Count) EngineHost.animations.Remove(this);
 		}
 		public IEnumerator GetEnumerator() => states.GetEnumerator();
 	}
