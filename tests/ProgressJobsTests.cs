@@ -159,7 +159,8 @@ public class ProgressJobsTests
 			Assert.Equal(14, Step());
 
 			// 14 → expansions 15 → 28 → 29 → new era 16 → 17 → 18 (a player of level 10, as the stand-in's expansions ask)
-			// → Jurassic → 34: the collection page plays its tutorial animation
+			// → Jurassic → 34: the collection page plays its tutorial animation, whose last event brings its word (OK: 19)
+			// → the page closed, 19's word → END (20)
 			EditDevice(prefs, (device, player) => player["totalExp"] = 4500);
 			output = HostRun.Run(prefs, url, START.Concat(new[] {
 			"tap TutorialDialog(Clone)/OK", "wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3",
@@ -174,9 +175,13 @@ public class ProgressJobsTests
 			"tap ItemCardOthers(Clone)#2", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy", "wait 3", "tap ShopFinishDialog(Clone)/yes",
 			"wait 5", "tap ItemCardOthers(Clone)#2/Speedup", "wait 2", "tap ShopFinishDialog(Clone)/yes", "wait 10",
 			"tap MonicaDialog(Clone)/CloseDialog", "wait 2", "tap MainGUICamera/JURASSIC", "wait 20", "tap TutorialDialog(Clone)/OK",
-			"wait 2", "tap MainGUICamera/Collection", "wait 5", "show", "quit" }).ToArray());
-			Assert.Contains("_animationIcon", output.Split("> show").Last());
-			Assert.Equal(34, Step());
+			"wait 2", "tap MainGUICamera/Collection", "wait 5", "show", "tap TutorialDialog(Clone)/OK", "wait 2",
+			"tap Collection(Clone)/close", "wait 3", "show", "tap TutorialDialog(Clone)/OK", "wait 2", "quit" }).ToArray());
+			shows = output.Split("> show");
+			Assert.Contains("_animationIcon", shows[1]);
+			Assert.Contains("ward \"TutorialWard_34_0\"", shows[1]);
+			Assert.Contains("ward \"TutorialWard_19_0\"", shows[2]);
+			Assert.Equal(20, Step());
 		}
 		finally { server.Stop(); File.Delete(prefs); }
 	}

@@ -164,6 +164,15 @@ public class GameHost
 		CollectionIcon icon = goCollection.transform.Find("iconManager").GetComponent<CreateCollectionIcon>()._dinoButton.GetComponent<CollectionIcon>();
 		UnityEngine.Object.DestroyImmediate(icon._root);
 		icon._root = goCollection;
+		// チュートリアル 34 の演出 _animationIcon（CollectionGUI.Init が animation.Play()）：CollectionAnimation の root は図鑑ページ、
+		// クリップのイベントは名前の順に音→図鑑に登録→終わり（時刻は曲線と共に失われた。FinishAnimation が CollectionGUI.FinishAnimation で台詞を出す）
+		CollectionAnimation iconAnimation = collectionGUI._animationIcon.AddComponent<CollectionAnimation>();
+		UnityEngine.Object.DestroyImmediate(iconAnimation.root.gameObject);
+		iconAnimation.root = collectionGUI;
+		AnimationClip clip = new AnimationClip();
+		foreach (var (function, time) in new[] { ("StartAnimationSound", 0f), ("DinosaurInCollection", 1f), ("FinishAnimation", 2f) })
+			clip.AddEvent(new AnimationEvent { functionName = function, time = time });
+		collectionGUI._animationIcon.AddComponent<Animation>().clip = clip;
 		// オプションの切り替え：OptionButton は自分の名前で設定を選び、_root の OptionDialog に知らせる
 		GameObject goOption = (GameObject)Resources.Load("Prefab/AlertDialog/OptionDialog");
 		foreach (string name in new[] { "Gift", "Explore", "Eggs", "Habitats", "Breed", "Music", "Sound effect" })
