@@ -83,106 +83,21 @@ public class ProgressJobsTests
 		Assert.Contains("\"dinosaurMasId\":49", (string)saved["KEY_NEST_DATA_LISTS_2"]);
 	}
 
-	/// <summary>Edits the player's data kept on the device between two runs.</summary>
-	static void EditDevice(string prefs, Action<JsonObject, JsonObject> edit)
-	{
-		JsonObject saved = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
-		JsonObject player = JsonNode.Parse((string)saved["KEY_PLAYER_DATA"]).AsObject();
-		edit(saved, player);
-		saved["KEY_PLAYER_DATA"] = player.ToJsonString();
-		File.WriteAllText(prefs, saved.ToJsonString());
-	}
-
 	[Fact]
-	public void J38_TutorialRunsFromFirstPlayThroughItsGatedStepsToTheCollection()
+	public void J38_TutorialRunsFromFirstPlayThroughItsGatedStepsToItsEnd()
 	{
-		var server = new DinosaurServer.GameServer();
-		string url = server.Start(), prefs = HostRun.NewPrefs();
-		string[] ok = { "tap TutorialDialog(Clone)/OK", "wait 2" };
-		int Step() => (int)JsonNode.Parse((string)JsonNode.Parse(File.ReadAllText(prefs))["KEY_PLAYER_DATA"])["tutorialClearId"];
-		try
-		{
-			// 0 → 30 (three words, the shop gated until then) → habitat 31 → finish 32 → egg 4 → 5 → 6 (name it) → 21 → 33
-			string output = HostRun.Run(prefs, url, HostRun.FIRST_PLAY.Concat(new[] { "show" }).Concat(ok).Concat(new[]
-			{
-				"tap NoneSelection(Clone)/tweenPosition/shop", "wait 2", "show" }).Concat(ok).Concat(ok).Concat(ok).Concat(new[] {
-				"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Habitats", "wait 3",
-				"tap ItemCardOthers(Clone)#0", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy", "wait 3",
-				"tap ShopSelection(Clone)/tweenPosition/ok", "wait 2" }).Concat(ok).Concat(new[] {
-				"tap HabitatBase(Clone)", "wait 3", "tap HabitatSelection(Clone)/tweenPosition/finish", "wait 2",
-				"tap FinishDialog(Clone)/yes", "wait 3" }).Concat(ok).Concat(new[] {
-				"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Eggs", "wait 3",
-				"tap ItemCardTriassicEggs(Clone)#0", "wait 3", "tap ShopInfoDialogTriassicEggs(Clone)/Buy", "wait 3" }).Concat(ok).Concat(new[] {
-				"tap AppearDialog(Clone)/CloseDialog", "wait 2", "tap Nest", "wait 3", "show",
-				"tap NestSelection(Clone)/tweenPosition/hatch", "wait 2", "tap PlaceDialog(Clone)/place", "wait 2",
-				"tap HabitatBase(Clone)", "wait 3" }).Concat(ok).Concat(ok).Concat(new[] {
-				"tap HabitatBase(Clone)", "wait 3", "tap HabitatSelection(Clone)/tweenPosition/dinoDetail", "wait 2",
-				"tap DinosaurDetailDialog(Clone)/name", "wait 2", "tap keyBoard/_alphabetType/t", "tap keyBoard/_alphabetType/o",
-				"tap keyBoard/_alphabetType/done", "wait 2", "tap DinosaurDetailDialog(Clone)/CloseDialog", "wait 2" }).Concat(ok).Concat(new[] {
-				"show", "quit" }).ToArray());
-			string[] shows = output.Split("> show");
-			Assert.Contains("ward \"TutorialWard_0_0\"", shows[2]);
-			Assert.Contains("ward \"TutorialWard_30_0\"", shows[3]);
-			Assert.DoesNotContain("Shop(Clone)", shows[3]);
-			Assert.Contains("tutorialArrow", shows[4]);
-			Assert.Contains("ward \"TutorialWard_33_0\"", shows[5]);
-			Assert.Equal(33, Step());
-
-			// 33 (coins: the stand-in's rate fills a third of the habitat in hours, so the player comes back later) → food house 7 → 8
-			// → 10 → 11 → feed 12 → 22 → obstacle #16: 23 → 24 → 25 → 26 → the goal 27 → 14
-			EditDevice(prefs, (device, player) =>
-			{
-				JsonArray habitats = JsonNode.Parse((string)device["KEY_HABITAT_DATA_LISTS_1"]).AsArray();
-				habitats[0]["savingCoin"] = 1000;
-				device["KEY_HABITAT_DATA_LISTS_1"] = habitats.ToJsonString();
-			});
-			output = HostRun.Run(prefs, url, START.Concat(new[] {
-			"tap TutorialDialog(Clone)/OK", "wait 2", "tap Beast Habitat", "wait 3", "tap TutorialDialog(Clone)/OK", "wait 2",
-			"tap TutorialDialog(Clone)/OK", "wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3",
-			"tap ShopMenu(Clone)/Factory", "wait 3", "tap ItemCardOthers(Clone)#0", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy",
-			"wait 3", "tap ShopSelection(Clone)/tweenPosition/ok", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2",
-			"tap FoodHouseBase(Clone)", "wait 3", "tap FoodHouseSelection(Clone)/tweenPosition/make foods", "wait 2", "tap _listGrid/1",
-			"wait 2", "tap TutorialDialog(Clone)/OK", "wait 2", "tap FoodHouseBase(Clone)", "wait 3",
-			"tap FoodHouseSelection(Clone)/tweenPosition/finish", "wait 2", "tap FinishDialog(Clone)/yes", "wait 3",
-			"tap TutorialDialog(Clone)/OK", "wait 2", "tap FoodHouseBase(Clone)", "wait 3", "tap TutorialDialog(Clone)/OK", "wait 2",
-			"tap Beast Habitat", "wait 3", "tap HabitatSelection(Clone)/tweenPosition/dinoDetail", "wait 2",
-			"tap DinosaurDetailDialog(Clone)/feed", "wait 1", "tap DinosaurDetailDialog(Clone)/feed", "wait 1",
-			"tap DinosaurDetailDialog(Clone)/feed", "wait 1", "tap DinosaurDetailDialog(Clone)/feed", "wait 1",
-			"tap DinosaurDetailDialog(Clone)/CloseDialog", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2",
-			"tap TutorialDialog(Clone)/OK", "wait 2", "tap Rock#7", "wait 3", "tap ObstacleSelection(Clone)/tweenPosition/eliminate",
-			"wait 3", "tap TutorialDialog(Clone)/OK", "wait 35", "tap TutorialDialog(Clone)/OK", "wait 2", "tap Rock#7", "wait 3",
-			"tap TutorialDialog(Clone)/OK", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2", "tap MainGUICamera/Goal", "wait 2",
-			"tap 000101List041/claimButton", "wait 2", "tap MonicaDialog(Clone)/CloseDialog", "wait 2",
-			"tap GoalDialog(Clone)/CloseDialog", "wait 2", "tap TutorialDialog(Clone)/OK", "wait 2",
-			"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Expansions", "wait 3", "show", "quit" }).ToArray());
-			Assert.Contains("_label_name \"Expansion 1\"", output.Split("> show").Last());
-			Assert.Equal(14, Step());
-
-			// 14 → expansions 15 → 28 → 29 → new era 16 → 17 → 18 (a player of level 10, as the stand-in's expansions ask)
-			// → Jurassic → 34: the collection page plays its tutorial animation, whose last event brings its word (OK: 19)
-			// → the page closed, 19's word → END (20)
-			EditDevice(prefs, (device, player) => player["totalExp"] = 4500);
-			output = HostRun.Run(prefs, url, START.Concat(new[] {
-			"tap TutorialDialog(Clone)/OK", "wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3",
-			"tap ShopMenu(Clone)/Expansions", "wait 3", "tap ItemCardOthers(Clone)#0", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy",
-			"wait 3", "tap TutorialDialog(Clone)/OK", "wait 4", "tap ItemCardOthers(Clone)#0/Speedup", "wait 2",
-			"tap ShopFinishDialog(Clone)/yes", "wait 5", "wait 5", "tap MonicaDialog(Clone)/CloseDialog", "wait 2",
-			"tap TutorialDialog(Clone)/OK", "wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3",
-			"tap ShopMenu(Clone)/Expansions", "wait 3", "tap ItemCardOthers(Clone)#1", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy",
-			"wait 3", "tap TutorialDialog(Clone)/OK", "wait 4", "tap ItemCardOthers(Clone)#1/Speedup", "wait 2",
-			"tap ShopFinishDialog(Clone)/yes", "wait 10", "tap MonicaDialog(Clone)/CloseDialog", "wait 2", "tap TutorialDialog(Clone)/OK",
-			"wait 2", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Expansions", "wait 3",
-			"tap ItemCardOthers(Clone)#2", "wait 3", "tap ShopInfoDialogOthers(Clone)/Buy", "wait 3", "tap ShopFinishDialog(Clone)/yes",
-			"wait 5", "tap ItemCardOthers(Clone)#2/Speedup", "wait 2", "tap ShopFinishDialog(Clone)/yes", "wait 10",
-			"tap MonicaDialog(Clone)/CloseDialog", "wait 2", "tap MainGUICamera/JURASSIC", "wait 20", "tap TutorialDialog(Clone)/OK",
-			"wait 2", "tap MainGUICamera/Collection", "wait 5", "show", "tap TutorialDialog(Clone)/OK", "wait 2",
-			"tap Collection(Clone)/close", "wait 3", "show", "tap TutorialDialog(Clone)/OK", "wait 2", "quit" }).ToArray());
-			shows = output.Split("> show");
-			Assert.Contains("_animationIcon", shows[1]);
-			Assert.Contains("ward \"TutorialWard_34_0\"", shows[1]);
-			Assert.Contains("ward \"TutorialWard_19_0\"", shows[2]);
-			Assert.Equal(20, Step());
-		}
-		finally { server.Stop(); File.Delete(prefs); }
+		var (_, _, sittings, steps) = HostRun.TUTORIAL.Value;
+		string[] shows = sittings[0].Split("> show");
+		Assert.Contains("ward \"TutorialWard_0_0\"", shows[2]);
+		Assert.Contains("ward \"TutorialWard_30_0\"", shows[3]);
+		Assert.DoesNotContain("Shop(Clone)", shows[3]);
+		Assert.Contains("tutorialArrow", shows[4]);
+		Assert.Contains("ward \"TutorialWard_33_0\"", shows[5]);
+		Assert.Contains("_label_name \"Expansion 1\"", shows[6]);
+		shows = sittings[1].Split("> show");
+		Assert.Contains("_animationIcon", shows[1]);
+		Assert.Contains("ward \"TutorialWard_34_0\"", shows[1]);
+		Assert.Contains("ward \"TutorialWard_19_0\"", shows[2]);
+		Assert.Equal(new[] { 14, 20 }, steps);
 	}
 }
