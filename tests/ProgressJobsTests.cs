@@ -45,6 +45,8 @@ public class ProgressJobsTests
 		Assert.Equal(1, (int)goal["finish"]);
 		Assert.Equal(2, (int)goal["count"]);
 		Assert.Equal(10, (int)saved["player"]["totalExp"]);
+		// nothing built yet: the habitat, specific habitat and food house goals (types 1-3) are neither claimable nor claimed
+		for (int t = 1; t <= 3; t++) Assert.Equal(0, (int)saved["player"]["playerGoals"][t]["items"][0]["finish"]);
 	}
 
 	[Fact]

@@ -142,49 +142,50 @@ namespace DinosaurLib
 
 	/// <summary>
 	/// 目標の種類（MasterGoal.type）
+	/// 75, 76, 78 は表示用、ヒントの種類は GoalsDirector.GOAL_TYPE の番号、このゲームにない種類は目標にない番号(100～)
 	/// </summary>
 	public static class EnumGoalType
 	{
-		public const int ANNOUNCE = 1;
-		public const int STICKER = 2;
-		public const int ITEM = 3;
-		public const int HABITAT = 4;
-		public const int ALIGN = 5;
-		public const int EGG = 6;
-		public const int ENGG = 7;
-		public const int BUILDING = 8;
-		public const int SCHOOL = 9;
-		public const int LIBRARY = 10;
-		public const int GYM = 11;
-		public const int UNIVERSITY = 12;
-		public const int SLOT = 13;
-		public const int DINO = 14;
-		public const int DINO_LIB = 15;
-		public const int DECORATION = 16;
-		public const int PROTECTOR = 17;
-		public const int SPACE = 18;
-		public const int OBSTACLE = 19;
-		public const int CLEVER_B = 20;
-		public const int CLEVER_A = 21;
-		public const int CLEVER_S = 22;
-		public const int FIGHTER_B = 23;
-		public const int FIGHTER_A = 24;
-		public const int FIGHTER_S = 25;
-		public const int STRONG_B = 26;
-		public const int STRONG_A = 27;
-		public const int STRONG_S = 28;
-		public const int UNIQUE = 29;
-		public const int BODY_SIZE_B = 30;
-		public const int BODY_SIZE_A = 31;
-		public const int BODY_SIZE_S = 32;
-		public const int BODY_SIZE_STRONGEST = 33;
-		public const int SPEED_B = 34;
-		public const int SPEED_A = 35;
-		public const int SPEED_S = 36;
-		public const int WEIGHT_B = 37;
-		public const int WEIGHT_A = 38;
-		public const int WEIGHT_S = 39;
-		public const int COUNT_UP_BREEDING = 40;
+		public const int ANNOUNCE = 75;
+		public const int STICKER = 76;
+		public const int ITEM = 78;
+		public const int HABITAT = (int)GoalsDirector.GOAL_TYPE.NUM_BUILD_HABITAT;
+		public const int ALIGN = (int)GoalsDirector.GOAL_TYPE.NUM_BUILD_A_SPECIFIC_HABITAT;
+		public const int EGG = (int)GoalsDirector.GOAL_TYPE.NUM_BUY_EGG_ATTRIBUTE;
+		public const int ENGG = (int)GoalsDirector.GOAL_TYPE.NUM_HATCH_EGG_ATTRIBUTE;
+		public const int BUILDING = (int)GoalsDirector.GOAL_TYPE.NUM_BUILD_FOOD_HOUSE;
+		public const int SCHOOL = 100;
+		public const int LIBRARY = 101;
+		public const int GYM = 102;
+		public const int UNIVERSITY = 103;
+		public const int SLOT = (int)GoalsDirector.GOAL_TYPE.NUM_JEWEL_SLOT;
+		public const int DINO = (int)GoalsDirector.GOAL_TYPE.NUM_HATCH_A_SPECIFIC_EGG;
+		public const int DINO_LIB = 104;
+		public const int DECORATION = (int)GoalsDirector.GOAL_TYPE.NUM_BUY_DECORATION;
+		public const int PROTECTOR = 105;
+		public const int SPACE = (int)GoalsDirector.GOAL_TYPE.NUM_EXPAND;
+		public const int OBSTACLE = (int)GoalsDirector.GOAL_TYPE.NUM_DESTROY_OBSTACLE;
+		public const int CLEVER_B = 106;
+		public const int CLEVER_A = 107;
+		public const int CLEVER_S = 108;
+		public const int FIGHTER_B = 109;
+		public const int FIGHTER_A = 110;
+		public const int FIGHTER_S = 111;
+		public const int STRONG_B = 112;
+		public const int STRONG_A = 113;
+		public const int STRONG_S = 114;
+		public const int UNIQUE = 115;
+		public const int BODY_SIZE_B = 116;
+		public const int BODY_SIZE_A = 117;
+		public const int BODY_SIZE_S = 118;
+		public const int BODY_SIZE_STRONGEST = 119;
+		public const int SPEED_B = 120;
+		public const int SPEED_A = 121;
+		public const int SPEED_S = 122;
+		public const int WEIGHT_B = 123;
+		public const int WEIGHT_A = 124;
+		public const int WEIGHT_S = 125;
+		public const int COUNT_UP_BREEDING = (int)GoalsDirector.GOAL_TYPE.NUM_BREED;
 	}
 
 	/// <summary>
