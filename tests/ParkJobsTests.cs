@@ -227,11 +227,14 @@ public class ParkJobsTests : IClassFixture<ParkFixture>
 	public void J21_ExpansionsClearTheFogTheNewEraOpensTheNextEraAndItsSpecialLand()
 	{
 		string shown = park.Play(null, Expand(0).Concat(new[] { "show" }).Concat(Expand(1))
-			.Concat(Expand(2, "tap ShopFinishDialog(Clone)/yes", "wait 4"))   // the new era: too few species, skipped with jewels
+			// the new era: too few species, skipped with jewels; built in its 10 minutes and finished with FINISH, the main screen usable again
+			.Concat(EXPANSIONS).Concat(new[] { "tap ItemCardOthers(Clone)#2", "wait 2", "tap ShopInfoDialogOthers(Clone)/Buy", "wait 4", "tap ShopFinishDialog(Clone)/yes", "wait 604" })
+			.Concat(EXPANSIONS).Concat(new[] { "tap ItemCardOthers(Clone)#2/Finish", "wait 4", "tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Close", "wait 3" })
 			.Concat(new[] { "tap MainGUICamera/JURASSIC", "wait 25", "restart", "show" }).Concat(Expand(0)).Concat(new[] { "restart", "show" }).ToArray());
 		string first = After(shown.Substring(0, shown.IndexOf("> restart", StringComparison.Ordinal)), "show");
 		Assert.DoesNotContain("fog1", first.Substring(0, first.IndexOf("MainGUICamera", StringComparison.Ordinal)));
 		Assert.Contains("fog2", first);
+		Assert.DoesNotContain("no object: ShopMenu(Clone)/Close", shown);   // the shop opened again after the FINISH
 		string jurassic = After(shown.Substring(0, shown.LastIndexOf("> restart", StringComparison.Ordinal)), "show");
 		Assert.Contains("fog3", jurassic);                 // the Jurassic map, kept as the era after a restart
 		Assert.Contains("fogSp1", jurassic);

@@ -113,6 +113,8 @@ public class MainGUI : MonoBehaviour {
 	void OnEnable()
 	{
 		StartCoroutine(NowLoading.DisableNowLoading());
+		// ショップから戻った時(Shop.Close)も操作できるようにする
+		ActionManager.Finish();
 	}
 
 	void Update()
