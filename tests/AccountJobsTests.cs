@@ -168,8 +168,9 @@ public class AccountJobsTests : IDisposable
 		JObject goal = (JObject)server.master["master"]["masterGoal"][0]["items"][0];
 		goal["limitGoal"] = 1;
 		goal["limitGoalTime"] = 3600;
-		Run(prefs, "", string.Join("|", HostRun.FIRST_PLAY) + "|quit");
+		Run(prefs, "", string.Join("|", HostRun.FIRST_PLAY) + "|wait 20|quit");
 		JsonObject saved = Saved(prefs);
+		Assert.True((int)saved["playerGoals"][51]["items"][0]["count"] > 0);   // the total play-time goal counts on a normal start
 		foreach (JsonNode time in new[] { saved["playerGoals"][0]["items"][0]["viewTime"], saved["lastPlayTime"][0] })
 			Assert.InRange(DateTime.Parse((string)time, System.Globalization.CultureInfo.InvariantCulture), DateTime.UtcNow.AddMinutes(-2), DateTime.UtcNow.AddMinutes(2));
 		Assert.Equal("01/01/0001 00:00:00", (string)saved["playerGoals"][1]["items"][0]["viewTime"]);

@@ -108,6 +108,8 @@ public class MainGUI : MonoBehaviour {
 		SetAnnounce();
 		CheckTutorialID();
 		StartCoroutine(NonSelectObject());
+		// プレイ時間の目標(総プレイ時間・連続プレイ時間)を数える
+		StartCoroutine(DinoDateTime.CheckTimeGoal());
 	}
 
 	void OnEnable()
