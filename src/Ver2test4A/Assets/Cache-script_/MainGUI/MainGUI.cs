@@ -108,11 +108,15 @@ public class MainGUI : MonoBehaviour {
 		SetAnnounce();
 		CheckTutorialID();
 		StartCoroutine(NonSelectObject());
+		// プレイ時間の目標(総プレイ時間・連続プレイ時間)を数える
+		StartCoroutine(DinoDateTime.CheckTimeGoal());
 	}
 
 	void OnEnable()
 	{
 		StartCoroutine(NowLoading.DisableNowLoading());
+		// ショップから戻った時(Shop.Close)も操作できるようにする
+		ActionManager.Finish();
 	}
 
 	void Update()
