@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>One player built up once for the park jobs: first play, past the tutorial (level 20), and every building kind bought in the
@@ -196,11 +198,18 @@ public class ParkJobsTests : IClassFixture<ParkFixture>
 	[Fact]
 	public void J19_AnObstacleIsClearedForCoinsAndGivesItsExp()
 	{
-		string shown = park.Play(null, "show", "tap Rock", "wait 2", "tap ObstacleSelection(Clone)/tweenPosition/eliminate", "wait 40", "tap Rock", "wait 3", "show", "restart", "show");
-		Func<string, int> rocks = text => text.Split('\n').TakeWhile(l => !l.StartsWith("> tap")).Count(l => l.StartsWith("    Rock @"));
-		Assert.Contains("_coinLabel \"1,997,977,947\"", shown);
-		Assert.Contains("_expLabel \"19,275\"", shown);
-		Assert.Equal(rocks(shown.Substring(shown.IndexOf("> show", StringComparison.Ordinal))) - 1, rocks(After(shown, "show")));
+		// the player just past the tutorial: a Rock of the first map offers "eliminate" (50 coins, 30 s, 10 exp)
+		string prefs = HostRun.AfterTutorial(), url = HostRun.TUTORIAL.Value.url;
+		string[] shows = HostRun.Run(prefs, url, ParkFixture.START.Concat(new[] { "show", "tap Rock", "wait 2", "show",
+			"tap ObstacleSelection(Clone)/tweenPosition/eliminate", "wait 40", "tap Rock", "wait 3", "show", "quit" }).ToArray()).Split("> show");
+		string again = HostRun.Run(prefs, url, ParkFixture.START.Concat(new[] { "show", "quit" }).ToArray());
+		File.Delete(prefs);
+		Func<string, int> rocks = text => text.Split('\n').Count(l => l.StartsWith("    Rock @"));
+		Func<string, string, int> shown = (text, label) => int.Parse(Regex.Match(text, label + " \"([^\"]*)\"").Groups[1].Value, NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+		Assert.Contains("_buttonName \"MainPageEliminateButton\"", shows[2]);
+		Assert.Equal(shown(shows[1], "_coinLabel") - 50, shown(shows[3], "_coinLabel"));
+		Assert.Equal(shown(shows[1], "_expLabel") + 10, shown(shows[3], "_expLabel"));
+		Assert.Equal(rocks(shows[1]) - 1, rocks(again));
 	}
 
 	[Fact]

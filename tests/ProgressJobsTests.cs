@@ -9,44 +9,44 @@ public class ProgressJobsTests
 {
 	static readonly string[] START = { "wait 10", "alert LATER", "wait 10" };
 
-	/// <summary>A player who played the first play and finished the tutorial (and whose device data is edited), started again with the commands; returns the device data after quitting.</summary>
+	/// <summary>The player who played the first play and the tutorial (HostRun.TUTORIAL), its device data edited if need be, started again with
+	/// the commands; returns the device data after quitting.</summary>
 	static JsonObject PlayAfterTutorial(Action<JsonObject, JsonObject> edit, out string output, params string[] commands)
 	{
-		var server = new DinosaurServer.GameServer();
-		string url = server.Start(), prefs = HostRun.NewPrefs();
+		string prefs = HostRun.AfterTutorial();
 		try
 		{
-			HostRun.Run(prefs, url, HostRun.FIRST_PLAY.Append("quit").ToArray());
-			HostRun.SetPlayerField(prefs, "tutorialClearId", 20);
 			JsonObject saved = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
 			JsonObject player = JsonNode.Parse((string)saved["KEY_PLAYER_DATA"]).AsObject();
 			edit?.Invoke(saved, player);
 			saved["KEY_PLAYER_DATA"] = player.ToJsonString();
 			File.WriteAllText(prefs, saved.ToJsonString());
-			output = HostRun.Run(prefs, url, START.Concat(commands).Append("quit").ToArray());
+			output = HostRun.Run(prefs, HostRun.TUTORIAL.Value.url, START.Concat(commands).Append("quit").ToArray());
 			saved = JsonNode.Parse(File.ReadAllText(prefs)).AsObject();
 			saved["player"] = JsonNode.Parse((string)saved["KEY_PLAYER_DATA"]);
 			return saved;
 		}
-		finally { server.Stop(); File.Delete(prefs); }
+		finally { File.Delete(prefs); }
 	}
 
 	[Fact]
-	public void J35_GoalCountsAnEggBoughtThenSkippedWithJewelsAndClaimed()
+	public void J35_GoalsCountTheTutorialsEggGiveAnEggForASkippedGoalAndAHintOpensTheShop()
 	{
-		JsonObject saved = PlayAfterTutorial(null, out string output,
-			"tap NoneSelection(Clone)/tweenPosition/shop", "wait 3", "tap ShopMenu(Clone)/Eggs", "wait 3",
-			"tap ItemCardTriassicEggs(Clone)#0", "wait 3", "tap ShopInfoDialogTriassicEggs(Clone)/Buy", "wait 3",
-			"tap MainGUICamera/Goal", "wait 2", "tap GoalDialog(Clone)/all", "wait 2", "show",
+		string[] goals = { "tap MainGUICamera/Goal", "wait 2", "tap GoalDialog(Clone)/all", "wait 2" };
+		JsonObject saved = PlayAfterTutorial(null, out string output, goals.Concat(new[] { "show",
 			"tap 100101List011/skipButton", "wait 2", "tap FinishDialog(Clone)/yes", "wait 2",
-			"tap 100101List011/claimButton", "wait 2");
-		Assert.Contains("skipJewel \"1/2\"", output);
+			"tap 100101List011/claimButton", "wait 2" }).Concat(goals).Concat(new[] { "tap 100101List002/hintButton", "wait 3", "show" }).ToArray());
+		string[] shows = output.Split("> show");
+		// the egg bought in the tutorial counts for goal 11 (buy 2 eggs, reward an egg); goal 2 (build 2 habitats) has no skip, so its hint
+		Assert.Matches("100101List011(?:(?!List)[\\s\\S])*skipJewel \"1/2\"", shows[1]);
+		Assert.Matches("100101List002(?:(?!List)[\\s\\S])*skipJewel \"1/2\"(?:(?!List)[\\s\\S])*hintButton", shows[1]);
 		JsonNode goal = saved["player"]["playerGoals"][10]["items"][0];
 		Assert.Equal(1, (int)goal["finish"]);
 		Assert.Equal(2, (int)goal["count"]);
-		Assert.Equal(10, (int)saved["player"]["totalExp"]);
-		// nothing built yet: the habitat, specific habitat and food house goals (types 1-3) are neither claimable nor claimed
-		for (int t = 1; t <= 3; t++) Assert.Equal(0, (int)saved["player"]["playerGoals"][t]["items"][0]["finish"]);
+		Assert.Contains("\"dinosaurMasId\":2", (string)saved["KEY_NEST_DATA_LISTS_1"]);
+		Assert.Contains("_label_name \"Beast Habitat\"", shows[2]);
+		// one habitat built: the habitat and specific habitat goals (types 1, 2) are neither claimable nor claimed
+		for (int t = 1; t <= 2; t++) Assert.Equal(0, (int)saved["player"]["playerGoals"][t]["items"][0]["finish"]);
 	}
 
 	[Fact]
@@ -57,29 +57,32 @@ public class ProgressJobsTests
 			"tap MainGUICamera/Collection", "wait 3", "tap 004dino", "wait 3",
 			"tap CollectionDetail(Clone)/purchase", "wait 2", "tap HintBuyDialog(Clone)/yes", "wait 2", "show",
 			"tap CollectionDetail(Clone)/claimReward", "wait 3");
+		long jewels = (long)JsonNode.Parse((string)JsonNode.Parse(File.ReadAllText(HostRun.TUTORIAL.Value.prefs))["KEY_PLAYER_DATA"])["statusInfo"]["jewels"];
 		Assert.Contains("_name \"EORAPTOR\"", output);
 		Assert.Contains("claimRewardButton", output);
 		Assert.Equal(1, (int)saved["player"]["hintPurchase"][3]);
-		Assert.Equal(1997997997 - 5, (long)saved["player"]["statusInfo"]["jewels"]);
+		Assert.Equal(jewels - 5, (long)saved["player"]["statusInfo"]["jewels"]);
 		Assert.Equal(2, (int)saved["player"]["playerGoals"][12]["items"][0]["finish"]);
 		Assert.Equal(1, (int)saved["player"]["collectionReward"][3]);
 		Assert.Contains("\"dinosaurMasId\":4", (string)saved["KEY_NEST_DATA_LISTS_1"]);
 	}
 
 	[Fact]
-	public void J37_CompletedTriassicHistoryPutsItsRewardEggIntoTheNest()
+	public void J37_HistoryCountsTheErasMissionsAndACompletedTriassicPutsItsRewardEggIntoTheNest()
 	{
-		// the Triassic missions done (17 species, both expansions, every obstacle cleared); the reward egg (49) is Jurassic
+		string[] history = { "tap NoneSelection(Clone)/tweenPosition/history", "wait 3" };
+		PlayAfterTutorial(null, out string output, history.Append("show").ToArray());
+		// after the tutorial: its dinosaur of the 17 species, both expansions, its Rock of the 79 obstacles
+		Assert.Contains("dinosaurLabel \"1/17\"", output);
+		Assert.Contains("expansionLabel \"COMPLETE\"", output);
+		Assert.Contains("obstacleLabel \"1/79\"", output);
+		// the Triassic missions done (17 species, every obstacle cleared) seen from the Jurassic; the reward egg (49) is Jurassic
 		JsonObject saved = PlayAfterTutorial((device, player) =>
 		{
 			device["KEY_OBSTACLE_DATA_LISTS_1"] = "[]";
 			player["nowEraId"] = 2;
 			for (int i = 0; i < 17; i++) player["dinosaurCollections"][i] = 1;
-			player["expansionInfo"][0]["no"] = 2;
-			player["expansionInfo"][0]["status"] = 2;
-		}, out string output,
-			"tap NoneSelection(Clone)/tweenPosition/history", "wait 3", "tap History(Clone)/Left", "wait 2", "show",
-			"tap History(Clone)/Get", "wait 3");
+		}, out output, history.Concat(new[] { "tap History(Clone)/Left", "wait 2", "show", "tap History(Clone)/Get", "wait 3" }).ToArray());
 		Assert.Contains("obstacleLabel \"COMPLETE\"", output);
 		Assert.Equal(1, (int)saved["player"]["rewardGetFlag"][0]);
 		Assert.Contains("\"dinosaurMasId\":49", (string)saved["KEY_NEST_DATA_LISTS_2"]);
