@@ -207,10 +207,13 @@ public class DinosaurJobsTests
 	{
 		using var park = new Park(("KEY_SUMMONER_OBJECT_DATA_LISTS_1", $"[{{\"no\":1,\"masterId\":2,\"posX\":12.020815,\"posZ\":-5.656853,\"status\":2,\"jackpot\":0,\"buildBeginDateTime\":\"{D}\"}}]"));
 		var facebook = new Dictionary<string, string> { ["FACEBOOK_USER"] = "rex.fb", ["FACEBOOK_FRIENDS"] = "f1,f2,f3,f4,f5" };
-		park.Run(facebook, SummonerPage().Concat(new[] { "tap Summoner(Clone)/dinosaur2/summon", "wait 2", "tap FacebookLoginDialog(Clone)/login", "wait 20" })
+		// a summon by coins first: signing in (the app paused by the sign-in screen) keeps it
+		park.Run(facebook, SummonerPage().Concat(new[] { "tap Summoner(Clone)/dinosaur0/summon", "wait 2", "tap SummonerBuyDialog(Clone)/yes", "wait 2",
+			"tap SummonerGetDialog(Clone)/yes", "wait 3" }).Concat(SummonerPage()).Concat(new[] { "tap Summoner(Clone)/dinosaur2/summon", "wait 2", "tap FacebookLoginDialog(Clone)/login", "wait 20" })
 			.Concat(SummonerPage()).Concat(new[] { "tap Summoner(Clone)/dinosaur2/summon", "wait 3", "tap FacebookInviteDialog(Clone)/send", "wait 3",
 			"tap SummonerGetDialog(Clone)/yes", "wait 3" }).ToArray());
-		Assert.Equal(38, (int)Assert.Single(park.Eggs)["dinosaurMasId"]);
+		Assert.Equal(new[] { 19, 38 }, park.Eggs.Select(e => (int)e["dinosaurMasId"]));
+		Assert.Equal(1, (int)park.Player["summonerData"]["summonerEraData"][1]["summonerDinosaurData"][0]["status"]);
 		Assert.Equal(new[] { "f1", "f2", "f3", "f4", "f5" }, park.Player["summonerData"]["sendFrinedIdList"].AsArray().Select(f => (string)f));
 	}
 	#endregion

@@ -179,9 +179,11 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		HostRun.SetPlayerField(prefs, "tutorialClearId", 20);
 		kit["FACEBOOK_USER"] = "kit";
 		string output = HostRun.Run(kit, prefs, f.url, "wait 10", "alert LATER", "wait 5", "tap tweenPosition/friend", "wait 2",
-			"tap FriendDialog(Clone)/visitRandomPlayer", "wait 20", "tap tweenPosition/beafriends", "wait 2", "show", "tap GCLoginDialog(Clone)/yes", "wait 20", "quit");
+			"tap FriendDialog(Clone)/visitRandomPlayer", "wait 20", "tap tweenPosition/beafriends", "wait 2", "show", "tap GCLoginDialog(Clone)/yes", "wait 20", "show", "quit");
 		File.Delete(prefs);
 		Assert.Contains("GCLoginDialog(Clone)", Shows(output)[0]);
+		Assert.Contains("MainPageShopButton", Shows(output)[1]); // back in the player's own park, with its own buttons
+		Assert.DoesNotContain("MainPageGoHomeButton", Shows(output)[1]);
 		lock (f.server.store) Assert.Equal("kit", f.server.store.players.Find(p => p.uiid == "dev-kit" && !p.deleted).socialId);
 	}
 }

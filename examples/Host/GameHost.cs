@@ -45,14 +45,20 @@ public class GameHost
 		SceneObject("FacebookAccountManager", typeof(FacebookAccountManager));
 		SceneObject("DinoDateTimeReceiver", typeof(DinoDateTime));
 		SceneObject("AccountManager", typeof(AccountManager));
-		// ロード画面：TipsGUI のカメラの下のアンカーにラベルとプログレスバー
-		GameObject goTips = SceneObject("TipsGUI");
+		// ロード画面（タイトルへ戻るときに作り直すプレハブ Tips も同じ形）
+		ShapeTips((GameObject)Resources.Load("Prefab/MainPage/Tips"));
+		ShapeTips(SceneObject("TipsGUI"));
+		Step(FRAME);
+	}
+
+	/// <summary>ロード画面：TipsGUI のカメラの下のアンカーにラベルとプログレスバー（プロローグはアンカーの親の下に出る）</summary>
+	static void ShapeTips(GameObject goTips)
+	{
 		GameObject goAnchor = goTips.transform.Find("Camera/Anchor").gameObject;
 		goAnchor.transform.parent.gameObject.AddComponent<Camera>();
 		goTips.AddComponent<TipsGUI>();
 		foreach (string name in new[] { "tips", "loading", "progressBar" })
 			goTips.transform.Find(name).parent = goAnchor.transform;
-		Step(FRAME);
 	}
 
 	/// <summary>建物のプレハブ（残っていない）の、コードが読む形：ルートに種類のタグ、子 "Collider" にスクリプトと BoxCollider、子 "GraphicRoot"。</summary>

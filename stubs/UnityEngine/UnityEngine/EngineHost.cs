@@ -15,6 +15,8 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
+		/// <summary>What the device does before the next frame (another app in front taking the player away and giving it back).</summary>
+		internal static readonly List<Action> betweenFrames = new List<Action>();
 
 		/// <summary>Set by Application.Quit().</summary>
 		public static bool quitRequested;
@@ -27,6 +29,9 @@ namespace UnityEngine
 		/// <summary>One frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, OnGUI, then the frame's Destroy calls.</summary>
 		public static void Step(float deltaTime)
 		{
+			Action[] device = betweenFrames.ToArray();
+			betweenFrames.Clear();
+			foreach (Action a in device) a();
 			Time.BeginFrame(deltaTime);
 			Input.BeginFrame();
 			for (int i = 0; i < 10 && RunStarts(); i++) { }
@@ -92,7 +97,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) go.DestroyTree();
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
+			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); betweenFrames.Clear();
 			Time.Reset(); Input.Reset(); GUI.Reset(); Resources.Reset();
 			quitRequested = false;
 			errors.Clear();
