@@ -61,7 +61,9 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 	[Fact]
 	public void J39_FriendsDialogListsTheFriendFromTheServerAndSwitchesToInvites()
 	{
-		string[] shown = Shows(f.Amy(out _, "tap tweenPosition/friend", "wait 2", "show", "tap FriendDialog(Clone)/invite", "wait 1", "show"));
+		string output = f.Amy(out _, "tap tweenPosition/friend", "wait 2", "show", "tap FriendDialog(Clone)/invite", "wait 1", "show", "tap FriendDialog(Clone)/facebook", "wait 1");
+		string[] shown = Shows(output);
+		Assert.DoesNotContain("Exception", output); // the Facebook invite sent from here, with no invite dialog open
 		Assert.Contains("_name \"" + f.Named("bob").Name + "\"", shown[0]);
 		Assert.Contains("_lv \"Lv.1\"", shown[0]);
 		Assert.Contains("_tabFrame0", shown[0]);

@@ -276,7 +276,7 @@ public class FacebookAccountManager : MonoBehaviour {
 
 	private static void RequestDialogSuccess(string message)
 	{
-		FacebookInviteDialog.facebookInviteDialog.SendReceiver(message);
+		if (FacebookInviteDialog.facebookInviteDialog != null) FacebookInviteDialog.facebookInviteDialog.SendReceiver(message);
 
 		FacebookManager.dialogFailedEvent -= RequestDialogFailed;
 		FacebookManager.dialogCompletedWithUrlEvent -= RequestDialogSuccess;
