@@ -137,7 +137,9 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 	[Fact]
 	public void J43_BuyingJewelsWithMoneyGrantsNothingUnpaid()
 	{
-		string[] shown = Shows(f.Amy(out string prefs, "tap MainGUICamera/Jewel", "wait 5", "tap ItemCardValues(Clone)#0", "wait 5", "show"));
+		string output = f.Amy(out string prefs, "tap MainGUICamera/Jewel", "wait 5", "tap ItemCardValues(Clone)#0", "wait 5", "show");
+		string[] shown = Shows(output);
+		Assert.Contains("Purchase failed: Not paid: jp.example.dinosaur.jewels1", output); // the store was asked, and answered unpaid
 		Assert.Contains("Shop(Clone)", shown[0]); // a paid purchase closes the shop
 		Assert.Contains("_label_name \"Jewels x10\"", shown[0]); // the Jewel page lists the jewel packs
 		Assert.DoesNotContain("Coins x", shown[0]);
@@ -162,14 +164,19 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		DApiReceiverData.masterPurchaseLists = new[] { new MasterPurchase { items = new[] { new PurchaseItem { id = 9, buyKind = 2, amount = 10, productID = "jp.example.dinosaur.jewels1" } } } };
 		_ = BillingManager.billingManager;
 		GameObject dialog = GameObject.CreatePlaceholder("LimitedDialog");
-		dialog.AddComponent<LimitedDialog>().ButtonMessageReceiver("buy");
-		EngineHost.Step(0.05f);
+		LimitedDialog limited = dialog.AddComponent<LimitedDialog>();
+		limited.ButtonMessageReceiver("buy");
+		EngineHost.Step(0.05f); // the store answers unpaid
+		GoogleIABManager.TestPurchaseSucceeded(); // too late: nothing is asked for any more
 		Assert.Equal(0, DApiReceiverData.playerData.statusInfo.jewels);
 
+		limited.ButtonMessageReceiver("buy");
 		GoogleIABManager.TestPurchaseSucceeded();
 		GoogleIABManager.TestPurchaseSucceeded();
 		Assert.Equal(10, DApiReceiverData.playerData.statusInfo.jewels);
 		Assert.Equal(2, DApiReceiverData.playerData.purchaseFlag[0]);
+		EngineHost.Advance(1);
+		Assert.True(dialog == null); // its PaymentFinishCallBack closed it
 	}
 
 	[Fact]

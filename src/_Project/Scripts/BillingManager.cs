@@ -4,8 +4,9 @@ using DinosaurLib;
 
 /// <summary>
 /// 課金(Google Play In-app Billing / Amazon In-App Purchasing)の窓口クラスです。
-/// 購入はストアが支払い完了を知らせたとき(GoogleIABManager.consumePurchaseSucceededEvent /
-/// AmazonIAPManager.purchaseSuccessfulEvent)にだけ、依頼中の商品の中身をプレイヤーに渡します。
+/// 購入はこの端末のストア(PlatformManager.IsAmazonStore()ならAmazon)に依頼し、ストアが支払い完了を知らせたとき
+/// (GoogleIABManager.consumePurchaseSucceededEvent / AmazonIAPManager.purchaseSuccessfulEvent)にだけ、
+/// 依頼中の商品の中身をプレイヤーに渡してから、依頼したオブジェクトに支払い完了を知らせます。
 /// 商品の中身は課金マスタ(masterPurchaseLists)の購入区分(1:コイン 2:ジュエル 3:フード)と数量です。
 /// </summary>
 public class BillingManager : MonoBehaviour
@@ -65,12 +66,16 @@ public class BillingManager : MonoBehaviour
 		_billingManager = this;
 		GoogleIABManager.consumePurchaseSucceededEvent += GooglePurchaseSucceeded;
 		AmazonIAPManager.purchaseSuccessfulEvent += AmazonPurchaseSucceeded;
+		GoogleIABManager.purchaseFailedEvent += PurchaseFailed;
+		AmazonIAPManager.purchaseFailedEvent += PurchaseFailed;
 	}
 
 	void OnDestroy()
 	{
 		GoogleIABManager.consumePurchaseSucceededEvent -= GooglePurchaseSucceeded;
 		AmazonIAPManager.purchaseSuccessfulEvent -= AmazonPurchaseSucceeded;
+		GoogleIABManager.purchaseFailedEvent -= PurchaseFailed;
+		AmazonIAPManager.purchaseFailedEvent -= PurchaseFailed;
 		if (_billingManager == this) _billingManager = null;
 	}
 	#endregion
@@ -123,27 +128,50 @@ public class BillingManager : MonoBehaviour
 		requestProductId = productId;
 		BillingManager.callbackObjectName = callbackObjectName;
 		DebugPlayMode.Log("BuyRequest " + productId + " from " + callbackObjectName);
+		if (PlatformManager.IsAmazonStore()) {
+			AmazonIAP.initiatePurchaseRequest(productId);
+		} else {
+			GoogleIAB.purchaseProduct(productId);
+		}
 	}
 
 	void GooglePurchaseSucceeded(GooglePurchase purchase)
 	{
-		Deliver();
+		if (Deliver()) SendCallback("PaymentFinishCallBack", purchase);
 	}
 
 	void AmazonPurchaseSucceeded(AmazonReceipt receipt)
 	{
-		Deliver();
+		if (Deliver()) SendCallback("PaymentFinishCallBackFromAmazon", receipt);
 	}
 
 	/// <summary>
-	/// 支払いの済んだ依頼中の商品をプレイヤーに渡す
+	/// 支払われなかった(キャンセル・失敗)ときは依頼を取り消す
 	/// </summary>
-	private static void Deliver()
+	void PurchaseFailed(string error)
+	{
+		Debug.Log("Purchase failed: " + error);
+		requestProductId = null;
+	}
+
+	/// <summary>
+	/// 依頼したオブジェクトに支払い完了を知らせる
+	/// </summary>
+	private static void SendCallback(string method, object answer)
+	{
+		GameObject go = GameObject.Find(callbackObjectName);
+		if (go != null) go.SendMessage(method, answer, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// 支払いの済んだ依頼中の商品をプレイヤーに渡す (依頼が無ければfalse)
+	/// </summary>
+	private static bool Deliver()
 	{
 		PlayerData p = DApiReceiverData.playerData;
 		string productId = requestProductId;
 		requestProductId = null;
-		if (productId == null || p == null) return;
+		if (productId == null || p == null) return false;
 
 		int era = p.nowEraId;
 		int limited = Array.IndexOf(LimitedDialog.LIMITED_PRODUCT_ID, productId);
@@ -153,13 +181,14 @@ public class BillingManager : MonoBehaviour
 				AddValue(p, i + 1, era, amount[i]);
 			}
 			if (p.purchaseFlag != null && limited < p.purchaseFlag.Length) p.purchaseFlag[limited] = 2;
-			return;
+			return true;
 		}
 		PurchaseItem item = FindItem(era, 0, productId);
 		if (item != null) {
 			AddValue(p, item.buyKind, era, GetValueAmount(item));
 			if (p.purchaseFlag != null && era - 1 < p.purchaseFlag.Length && p.purchaseFlag[era - 1] == 0) p.purchaseFlag[era - 1] = 1;
 		}
+		return true;
 	}
 
 	private static void AddValue(PlayerData p, int buyKind, int era, long amount)
