@@ -124,6 +124,8 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		Assert.NotNull(bob);
 		Assert.NotNull(amy);
 		lock (f.server.store) Assert.Contains((bob.id, amy.id), f.server.store.friends.Keys);
+		// the sign-in screen paused the first play and the title started again: it went on with the Facebook account
+		Assert.Equal("amy", (string)JsonNode.Parse(File.ReadAllText(f.amyPrefs))[AccountManager.USED_GAMECENTER_ID]);
 
 		string prefs = HostRun.NewPrefs();
 		HostRun.Run(new Dictionary<string, string> { ["DEVICE_ID"] = "dev-kim" }, prefs, f.url, TwoFriends.FirstPlay("kim", "Yes"));
@@ -177,6 +179,16 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		Assert.Equal(2, DApiReceiverData.playerData.purchaseFlag[0]);
 		EngineHost.Advance(1);
 		Assert.True(dialog == null); // its PaymentFinishCallBack closed it
+
+		// the shop's values page: a paid answer delivers the jewels and the shop closes
+		Shop shop = GameObject.CreatePlaceholder("Shop").AddComponent<Shop>();
+		shop.Init(GameObject.CreatePlaceholder("MainGUI"), new Shop.PageProperty { _category = Shop.PageProperty.Category.VALUES });
+		EngineHost.Advance(1);
+		shop.StartCharging(new ShopItem(DApiReceiverData.masterPurchaseLists[0].items[0]));
+		GoogleIABManager.TestPurchaseSucceeded();
+		EngineHost.Advance(1);
+		Assert.Equal(20, DApiReceiverData.playerData.statusInfo.jewels);
+		Assert.True(shop == null);
 	}
 
 	[Fact]
