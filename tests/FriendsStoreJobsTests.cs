@@ -166,13 +166,10 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		DApiReceiverData.masterPurchaseLists = new[] { new MasterPurchase { items = new[] { new PurchaseItem { id = 9, buyKind = 2, amount = 10, productID = "jp.example.dinosaur.jewels1" } } } };
 		_ = BillingManager.billingManager;
 		GameObject dialog = GameObject.CreatePlaceholder("LimitedDialog");
-		LimitedDialog limited = dialog.AddComponent<LimitedDialog>();
-		limited.ButtonMessageReceiver("buy");
+		dialog.AddComponent<LimitedDialog>().ButtonMessageReceiver("buy");
 		EngineHost.Step(0.05f); // the store answers unpaid
-		GoogleIABManager.TestPurchaseSucceeded(); // too late: nothing is asked for any more
 		Assert.Equal(0, DApiReceiverData.playerData.statusInfo.jewels);
 
-		limited.ButtonMessageReceiver("buy");
 		GoogleIABManager.TestPurchaseSucceeded();
 		GoogleIABManager.TestPurchaseSucceeded();
 		Assert.Equal(10, DApiReceiverData.playerData.statusInfo.jewels);

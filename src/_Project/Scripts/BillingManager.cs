@@ -146,12 +146,11 @@ public class BillingManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 支払われなかった(キャンセル・失敗)ときは依頼を取り消す
+	/// 支払われなかった(キャンセル・失敗)ときは何も渡さない (依頼は次の依頼まで残る)
 	/// </summary>
 	void PurchaseFailed(string error)
 	{
 		Debug.Log("Purchase failed: " + error);
-		requestProductId = null;
 	}
 
 	/// <summary>
