@@ -61,7 +61,9 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 	[Fact]
 	public void J39_FriendsDialogListsTheFriendFromTheServerAndSwitchesToInvites()
 	{
-		string[] shown = Shows(f.Amy(out _, "tap tweenPosition/friend", "wait 2", "show", "tap FriendDialog(Clone)/invite", "wait 1", "show"));
+		string output = f.Amy(out _, "tap tweenPosition/friend", "wait 2", "show", "tap FriendDialog(Clone)/invite", "wait 1", "show", "tap FriendDialog(Clone)/facebook", "wait 1");
+		string[] shown = Shows(output);
+		Assert.DoesNotContain("Exception", output); // the Facebook invite sent from here, with no invite dialog open
 		Assert.Contains("_name \"" + f.Named("bob").Name + "\"", shown[0]);
 		Assert.Contains("_lv \"Lv.1\"", shown[0]);
 		Assert.Contains("_tabFrame0", shown[0]);
@@ -122,6 +124,8 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		Assert.NotNull(bob);
 		Assert.NotNull(amy);
 		lock (f.server.store) Assert.Contains((bob.id, amy.id), f.server.store.friends.Keys);
+		// the sign-in screen paused the first play and the title started again: it went on with the Facebook account
+		Assert.Equal("amy", (string)JsonNode.Parse(File.ReadAllText(f.amyPrefs))[AccountManager.USED_GAMECENTER_ID]);
 
 		string prefs = HostRun.NewPrefs();
 		HostRun.Run(new Dictionary<string, string> { ["DEVICE_ID"] = "dev-kim" }, prefs, f.url, TwoFriends.FirstPlay("kim", "Yes"));
@@ -135,7 +139,9 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 	[Fact]
 	public void J43_BuyingJewelsWithMoneyGrantsNothingUnpaid()
 	{
-		string[] shown = Shows(f.Amy(out string prefs, "tap MainGUICamera/Jewel", "wait 5", "tap ItemCardValues(Clone)#0", "wait 5", "show"));
+		string output = f.Amy(out string prefs, "tap MainGUICamera/Jewel", "wait 5", "tap ItemCardValues(Clone)#0", "wait 5", "show");
+		string[] shown = Shows(output);
+		Assert.Contains("Purchase failed: Not paid: jp.example.dinosaur.jewels1", output); // the store was asked, and answered unpaid
 		Assert.Contains("Shop(Clone)", shown[0]); // a paid purchase closes the shop
 		Assert.Contains("_label_name \"Jewels x10\"", shown[0]); // the Jewel page lists the jewel packs
 		Assert.DoesNotContain("Coins x", shown[0]);
@@ -161,13 +167,25 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		_ = BillingManager.billingManager;
 		GameObject dialog = GameObject.CreatePlaceholder("LimitedDialog");
 		dialog.AddComponent<LimitedDialog>().ButtonMessageReceiver("buy");
-		EngineHost.Step(0.05f);
+		EngineHost.Step(0.05f); // the store answers unpaid
 		Assert.Equal(0, DApiReceiverData.playerData.statusInfo.jewels);
 
 		GoogleIABManager.TestPurchaseSucceeded();
 		GoogleIABManager.TestPurchaseSucceeded();
 		Assert.Equal(10, DApiReceiverData.playerData.statusInfo.jewels);
 		Assert.Equal(2, DApiReceiverData.playerData.purchaseFlag[0]);
+		EngineHost.Advance(1);
+		Assert.True(dialog == null); // its PaymentFinishCallBack closed it
+
+		// the shop's values page: a paid answer delivers the jewels and the shop closes
+		Shop shop = GameObject.CreatePlaceholder("Shop").AddComponent<Shop>();
+		shop.Init(GameObject.CreatePlaceholder("MainGUI"), new Shop.PageProperty { _category = Shop.PageProperty.Category.VALUES });
+		EngineHost.Advance(1);
+		shop.StartCharging(new ShopItem(DApiReceiverData.masterPurchaseLists[0].items[0]));
+		GoogleIABManager.TestPurchaseSucceeded();
+		EngineHost.Advance(1);
+		Assert.Equal(20, DApiReceiverData.playerData.statusInfo.jewels);
+		Assert.True(shop == null);
 	}
 
 	[Fact]
@@ -179,9 +197,11 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		HostRun.SetPlayerField(prefs, "tutorialClearId", 20);
 		kit["FACEBOOK_USER"] = "kit";
 		string output = HostRun.Run(kit, prefs, f.url, "wait 10", "alert LATER", "wait 5", "tap tweenPosition/friend", "wait 2",
-			"tap FriendDialog(Clone)/visitRandomPlayer", "wait 20", "tap tweenPosition/beafriends", "wait 2", "show", "tap GCLoginDialog(Clone)/yes", "wait 20", "quit");
+			"tap FriendDialog(Clone)/visitRandomPlayer", "wait 20", "tap tweenPosition/beafriends", "wait 2", "show", "tap GCLoginDialog(Clone)/yes", "wait 20", "show", "quit");
 		File.Delete(prefs);
 		Assert.Contains("GCLoginDialog(Clone)", Shows(output)[0]);
+		Assert.Contains("MainPageShopButton", Shows(output)[1]); // back in the player's own park, with its own buttons
+		Assert.DoesNotContain("MainPageGoHomeButton", Shows(output)[1]);
 		lock (f.server.store) Assert.Equal("kit", f.server.store.players.Find(p => p.uiid == "dev-kit" && !p.deleted).socialId);
 	}
 }
