@@ -91,7 +91,8 @@ public class AccountJobsTests : IDisposable
 		string device = HostRun.NewPrefs();
 		try
 		{
-			string output = Run(device, "FACEBOOK_USER=alice DEVICE_ID=devB", "wait 10|alert Yes|wait 30|show|quit");
+			// the sign-in screen gave the app back to a device with no account of its own: the title asks to take the account's data
+			string output = Run(device, "FACEBOOK_USER=alice DEVICE_ID=devB", "wait 10|alert Yes|wait 10|tap PrologueDialog(Clone)/YES|wait 30|show|quit");
 			Assert.Contains("_jewelLabel \"4,242\"", output);
 			JsonObject player = Saved(device);
 			Assert.Equal(2, (int)player["versionCode"]);
@@ -119,7 +120,7 @@ public class AccountJobsTests : IDisposable
 	{
 		// the player signed in elsewhere but never saved: the transfer stops at the database error
 		lock (server.store) server.store.players.Add(new Player { id = 1, uiid = "devA", socialId = "carol", nickName = "carol" });
-		string output = Run(prefs, "FACEBOOK_USER=carol", "wait 10|alert Yes|wait 60|show");
+		string output = Run(prefs, "FACEBOOK_USER=carol", "wait 10|alert Yes|wait 10|tap PrologueDialog(Clone)/YES|wait 60|show");
 		Assert.Contains("[alert] DBErrorTItle: DBErrorWord [OK]", output);
 		Assert.Contains("tips \"TRANSFER_TIPS_WORD\"", output);
 	}
