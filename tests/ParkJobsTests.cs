@@ -190,6 +190,7 @@ public class ParkJobsTests : IClassFixture<ParkFixture>
 		foreach (string name in new[] { "Nest Lv2", "Food House Lv2", "Beast Habitat II", "Large Coin Pot" })
 			Assert.Contains("    " + name + " @", upgraded);
 		Assert.Contains("_cashLabel \"4,800\"", upgraded);   // the habitat's 4,000 coins raised by the storage at level 2 (100 + 20 %)
+		Assert.DoesNotContain("at FoodHouse.", shown);   // the food house's menu runs no building script of its own
 		
 	}
 

@@ -177,6 +177,10 @@ public class GameHost
 		UnityEngine.Object.DestroyImmediate(friendRow.freeGiftButton._root);
 		friendRow.freeGiftButton._root = friendRow.gameObject;
 		friendRow.freeGiftButton.gameObject.name = "freeGift";
+		// フードハウスのメニュー：親のフードハウス _foodHouse は Initalize が入れる（プレハブでは空、仮の物に建物のスクリプトを動かさない）
+		FoodHouseSelection foodHouseMenu = ((GameObject)Resources.Load("Prefab/MainPage/Selection/FoodHouseSelection")).GetComponent<FoodHouseSelection>();
+		UnityEngine.Object.DestroyImmediate(foodHouseMenu._foodHouse.gameObject);
+		foodHouseMenu._foodHouse = null;
 		// 情報カード：ブースト値のラベルは枠の中（生息地以外は InfoDialog がその枠ごと消す）
 		GameObject goInfo = (GameObject)Resources.Load("Prefab/AlertDialog/InfoDialog");
 		Component boostPlus = (Component)typeof(InfoDialog).GetField("boostPlus", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(goInfo.AddComponent<InfoDialog>());
