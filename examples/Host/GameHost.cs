@@ -181,6 +181,14 @@ public class GameHost
 		FoodHouseSelection foodHouseMenu = ((GameObject)Resources.Load("Prefab/MainPage/Selection/FoodHouseSelection")).GetComponent<FoodHouseSelection>();
 		UnityEngine.Object.DestroyImmediate(foodHouseMenu._foodHouse.gameObject);
 		foodHouseMenu._foodHouse = null;
+		// 恐竜の詳細：えさのボタン _feedButton は DinosaurDetailDialog が受ける名前 "feed"、_root はダイアログ（NonActiveFeedButton がそのコライダーを切る）
+		GameObject goDinoDetail = (GameObject)Resources.Load("Prefab/Dialog/DinosaurDetailDialog");
+		Transform feedButton = goDinoDetail.AddComponent<DinosaurDetailDialog>()._feedButton;
+		feedButton.gameObject.AddComponent<BoxCollider>();
+		ButtonBase feed = feedButton.gameObject.AddComponent<ButtonBase>();
+		UnityEngine.Object.DestroyImmediate(feed._root);
+		feed._root = goDinoDetail;
+		feedButton.name = "feed";
 		// 情報カード：ブースト値のラベルは枠の中（生息地以外は InfoDialog がその枠ごと消す）
 		GameObject goInfo = (GameObject)Resources.Load("Prefab/AlertDialog/InfoDialog");
 		Component boostPlus = (Component)typeof(InfoDialog).GetField("boostPlus", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(goInfo.AddComponent<InfoDialog>());
