@@ -88,6 +88,7 @@ public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 		Assert.Contains("Rock", shown[1]);
 		Assert.Contains("MainPageShopButton", shown[1]);
 		JsonObject before = TwoFriends.PlayerData(f.amyPrefs), after = TwoFriends.PlayerData(prefs);
+		foreach (int t in new[] { 51, 52 }) after["playerAchievements"][t] = before["playerAchievements"][t].DeepClone();   // the play time counts wherever it is spent (J07)
 		foreach (var field in before.Where(p => p.Key != "lastPlayTime"))
 			Assert.True(JsonNode.DeepEquals(field.Value, after[field.Key]), field.Key + " of the visitor changed");
 	}
