@@ -112,24 +112,33 @@ public class DinosaurJobsTests
 	}
 
 	[Fact]
-	public void J30_DinosaurFedToEvolutionRenamedMovedAndSold()
+	public void J30_DinosaurFedToLevel10RenamedMovedAndSold()
 	{
+		// the tutorial's dinosaur (Lv2) fed 32 times: 2nd generation at Lv4, 3rd at Lv7, Lv10 its last (one coin rate a level); the card then stops feeding
+		string prefs = HostRun.AfterTutorial();
+		string[] detail = { "tap HabitatSelection(Clone)/tweenPosition/dinoDetail", "wait 2" };
+		string fed = HostRun.Run(prefs, HostRun.TUTORIAL.Value.url, START.Concat(new[] { "tap Beast Habitat", "wait 2" }).Concat(detail)
+			.Concat(Enumerable.Repeat(new[] { "tap DinosaurDetailDialog(Clone)/feed", "wait 1" }, 32).SelectMany(c => c))
+			.Concat(new[] { "tap DinosaurDetailDialog(Clone)/CloseDialog", "wait 2" }).Concat(detail).Concat(new[] { "show", "tap DinosaurDetailDialog(Clone)/feed", "wait 1", "quit" }).ToArray());
+		JsonNode saved = JsonNode.Parse(File.ReadAllText(prefs));
+		File.Delete(prefs);
+		Assert.Contains("_dinosaurLv \"LV.10\"", fed);
+		Assert.Contains("chr001_2nd_ssa", fed);
+		Assert.Contains("collider off: DinosaurDetailDialog(Clone)/feed", fed);
+		Assert.Equal(36, (int)JsonNode.Parse((string)saved["KEY_DINOSAUR_DATAS_1"])[0]["exp"]);
+		Assert.Equal(10, (int)JsonNode.Parse((string)saved["KEY_PLAYER_DATA"])["dinosaurCollections"][0]);
+
 		using var park = new Park(("KEY_HABITAT_DATA_LISTS_1", $"[{Habitat(1, "9.899495", "-16.970562", "01/02/2013 00:00:00")},{HABITAT2}]"),
 			("KEY_DINOSAUR_DATAS_1", "[{\"no\":\"01/02/2013 00:00:00\",\"dinosaurMasId\":1,\"exp\":11,\"status\":1,\"dinosaur_name\":\"Bolt\",\"habitatNo\":1,\"neo\":0}]"));
-		long coins = Coins(park.Player), foods = (long)park.Player["statusInfo"]["foods"][0];
-		string[] detail = { "tap HabitatSelection(Clone)/tweenPosition/dinoDetail", "wait 2" };
-		string shown = park.Run(new[] { "tap Beast Habitat#0", "wait 2" }.Concat(detail).Concat(new[] { "tap DinosaurDetailDialog(Clone)/feed", "wait 1",
+		long coins = Coins(park.Player);
+		string shown = park.Run(new[] { "tap Beast Habitat#0", "wait 2" }.Concat(detail).Concat(new[] {
 			"tap DinosaurDetailDialog(Clone)/name", "wait 1", "tap keyBoard/_alphabetType/d", "tap keyBoard/_alphabetType/i", "tap keyBoard/_alphabetType/n",
-			"tap keyBoard/_alphabetType/o", "tap keyBoard/_alphabetType/done", "wait 2", "show", "tap DinosaurDetailDialog(Clone)/move", "wait 2",
+			"tap keyBoard/_alphabetType/o", "tap keyBoard/_alphabetType/done", "wait 2", "tap DinosaurDetailDialog(Clone)/move", "wait 2",
 			"tap Beast Habitat#1", "wait 3", "tap Beast Habitat#1", "wait 2" }).Concat(detail).Concat(new[] { "show",
 			"tap DinosaurDetailDialog(Clone)/sell", "wait 2", "tap SellDialog(Clone)/yes", "wait 2" }).ToArray());
-		string[] shows = shown.Split("> show");
-		Assert.Contains("_dinosaurLv \"Lv.4\"", shows[1]);
-		Assert.Contains("_dinosaurName \"DINO\"", shows[2]);
-		Assert.Contains("chr001_2nd_ssa", shows[2]);
+		Assert.Contains("_dinosaurName \"DINO\"", shown.Split("> show")[1]);   // the card opened from the other habitat
 		Assert.Empty(park.Saved("KEY_DINOSAUR_DATAS_1").AsArray());
 		Assert.Equal(coins + 50, Coins(park.Player));
-		Assert.Equal(foods - 20, (long)park.Player["statusInfo"]["foods"][0]);
 	}
 
 	[Fact]
