@@ -76,6 +76,15 @@ public class AccountJobsTests : IDisposable
 	}
 
 	[Fact]
+	public void J03_AFacebookBoundSaveWithNobodySigningInStopsAtTheSignInError()
+	{
+		Run(prefs, "FACEBOOK_USER=alice", string.Join("|", FB_FIRST_PLAY) + "|quit");
+		// the title comes to the game's own answer for a bound save that nobody signs in to, and stays there
+		string output = Run(prefs, "", "wait 25|show|quit");
+		Assert.Contains("ward \"SDK_ERROR\"", output);
+	}
+
+	[Fact]
 	public void J04_ANewDevicePullsTheParkMigratesItAndAnInterruptedTransferGoesOn()
 	{
 		Run(prefs, "FACEBOOK_USER=alice DEVICE_ID=devA", string.Join("|", FB_FIRST_PLAY) + "|quit");

@@ -1,7 +1,8 @@
 // Stand-in for Prime31's Facebook plug-in for Android: FacebookAndroid, FacebookManager's events and
 // FacebookSessionLoginBehavior. Sign-in: login() opens a session only when the setting FACEBOOK_USER names a user
 // (sessionOpenedEvent); otherwise loginFailedEvent fires with "User canceled log in.", as when nobody signs in.
-// As the sign-in screen on a device, it answers before the next frame between OnApplicationPause(true) and (false).
+// The refusal comes at once; a sign-in, as the sign-in screen on a device, answers before the next frame between
+// OnApplicationPause(true) and (false).
 // showDialog records the dialog (FacebookAndroid.dialogs) and, with a session, completes it at once.
 using System;
 using System.Collections.Generic;
@@ -26,20 +27,20 @@ public static class FacebookAndroid
 
 	public static string getAccessToken() { return sessionUser == null ? "" : "stand-in-token:" + sessionUser; }
 
-	/// <summary>The sign-in screen takes the app away after this frame: the game is paused, answered, then resumed.</summary>
+	/// <summary>Nobody signing in is refused at once; a sign-in takes the app away after this frame: paused, answered, resumed.</summary>
 	public static void login()
 	{
+		string user = Environment.GetEnvironmentVariable("FACEBOOK_USER");
+		if (string.IsNullOrEmpty(user))
+		{
+			FacebookManager.LoginFailed(new P31Error { message = "User canceled log in.", domain = "com.facebook.sdk", code = 2 });
+			return;
+		}
 		EngineHost.betweenFrames.Add(() =>
 		{
 			EngineHost.Pause(true);
-			string user = Environment.GetEnvironmentVariable("FACEBOOK_USER");
-			if (string.IsNullOrEmpty(user))
-				FacebookManager.LoginFailed(new P31Error { message = "User canceled log in.", domain = "com.facebook.sdk", code = 2 });
-			else
-			{
-				sessionUser = user;
-				FacebookManager.SessionOpened();
-			}
+			sessionUser = user;
+			FacebookManager.SessionOpened();
 			EngineHost.Pause(false);
 		});
 	}
