@@ -202,7 +202,8 @@ public class ParkJobsTests : IClassFixture<ParkFixture>
 		// the player just past the tutorial: a Rock of the first map offers "eliminate" (50 coins, 30 s, 10 exp)
 		string prefs = HostRun.AfterTutorial(), url = HostRun.TUTORIAL.Value.url;
 		string[] shows = HostRun.Run(prefs, url, ParkFixture.START.Concat(new[] { "show", "tap Rock", "wait 2", "show",
-			"tap ObstacleSelection(Clone)/tweenPosition/eliminate", "wait 40", "tap Rock", "wait 3", "show", "quit" }).ToArray()).Split("> show");
+			"tap ObstacleSelection(Clone)/tweenPosition/eliminate", "wait 40", "tap Rock", "wait 3", "show",
+			"tap Tree", "wait 2", "show", "drag MapCollider 300 300", "wait 2", "show", "quit" }).ToArray()).Split("> show");
 		string again = HostRun.Run(prefs, url, ParkFixture.START.Concat(new[] { "show", "quit" }).ToArray());
 		File.Delete(prefs);
 		Func<string, int> rocks = text => text.Split('\n').Count(l => l.StartsWith("    Rock @"));
@@ -211,6 +212,10 @@ public class ParkJobsTests : IClassFixture<ParkFixture>
 		Assert.Equal(shown(shows[1], "_coinLabel") - 50, shown(shows[3], "_coinLabel"));
 		Assert.Equal(shown(shows[1], "_expLabel") + 10, shown(shows[3], "_expLabel"));
 		Assert.Equal(rocks(shows[1]) - 1, rocks(again));
+		// the Tree at the first map's edge is centred, and a drag from there still scrolls the map towards the others
+		Func<string, string> map = text => Regex.Match(text, "StageDirector @(\\S+)").Groups[1].Value;
+		Assert.Contains("ObstacleSelection(Clone)", shows[4]);
+		Assert.NotEqual(map(shows[4]), map(shows[5]));
 	}
 
 	[Fact]
