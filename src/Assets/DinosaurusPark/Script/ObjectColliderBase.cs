@@ -156,7 +156,10 @@ public abstract class ObjectCollider : MonoBehaviour
 			// コルーチンを順次処理
 			yield return goStageDirecter.transform.localPosition;
 		}
-		this.eState = State.STATE_MENU;
+		if( this.eState == State.STATE_CENTERING )
+		{
+			this.eState = State.STATE_MENU;
+		}
 	}
 
 	/// <summary>
@@ -546,6 +549,10 @@ public abstract class ObjectCollider : MonoBehaviour
 		{
 			for( int j=z ; j<( z + scale ) ; j++ )
 			{
+				if( i < 0 || j < 0 || j >= StageDirectorWithServer.mapData.GetLength( 0 ) || i >= StageDirectorWithServer.mapData.GetLength( 1 ) )
+				{
+					return false;
+				}
 				// こんか所に建てられない！ :/
 				if( StageDirectorWithServer.mapData[j, i] != MapData.ObjectType.NONE && StageDirectorWithServer.mapData[j, i] != MapData.ObjectType.PATH)
 				{
