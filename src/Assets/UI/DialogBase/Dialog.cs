@@ -99,7 +99,6 @@ public class Dialog : MonoBehaviour {
 	////////////////////////////
 	private IEnumerator PopUp()
 	{
-		float dt = Time.deltaTime;
 		
 		yield return 0;
 		//////
@@ -111,7 +110,7 @@ public class Dialog : MonoBehaviour {
 		Color bgColor = _bgBlack.color;
 		while(pi < Mathf.PI / 2f)
 		{
-			pi += Mathf.PI * dt / 0.5f;
+			pi += Mathf.PI * Time.deltaTime / 0.5f;
 			float sin = Mathf.Sin(pi);
 			if(sin <= 0f)
 			{
@@ -141,7 +140,6 @@ public class Dialog : MonoBehaviour {
 	////////////////////////////
 	private IEnumerator DeleteAnimation()
 	{
-		float dt = Time.deltaTime;
 		
 		//////
 		float pi = Mathf.PI / 2f;
@@ -152,7 +150,7 @@ public class Dialog : MonoBehaviour {
 		Color bgColor = _bgBlack.color;
 		while(pi < Mathf.PI)
 		{
-			pi += Mathf.PI * dt / 0.5f;
+			pi += Mathf.PI * Time.deltaTime / 0.5f;
 			float sin = Mathf.Sin(pi);
 			if(sin <= 0f)
 			{
