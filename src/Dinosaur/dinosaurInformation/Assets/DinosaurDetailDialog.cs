@@ -76,7 +76,7 @@ public class DinosaurDetailDialog : Dialog
 		float DINOSAUR_SPRITES_HEIGHT = ( _dinosaur.renderer.bounds.size.y / gameObject.transform.lossyScale.x);
 		float scale = DINOSAUR_SPRITES_WIDTH / DINOSAUR_SPRITES_HEIGHT;
 
-		float s = 0.0f;
+		float s = (float)ICON_MAX_WIDTH / ICON_MAX_HEIGHT;
 		if( scale > s )
 		{
 			if( DINOSAUR_SPRITES_WIDTH > ICON_MAX_WIDTH )
