@@ -1,5 +1,5 @@
 // Stand-in for NGUI 2.x panels and scrolling: UIPanel (with the project's modified SetShader), UIDraggablePanel,
-// UIDragPanelContents, SpringPanel and SpringPosition. Springs move the object over game time in Update.
+// UIDragPanelContents and SpringPanel. The spring moves the panel over game time in Update.
 // No NGUI event system runs (touches go to the map), so panels are not dragged by the host; they keep their state.
 using System;
 using System.Collections.Generic;
@@ -41,16 +41,20 @@ public class UIDragPanelContents : MonoBehaviour
 	public UIDraggablePanel draggablePanel;
 }
 
-public class SpringPosition : Spring
+public class SpringPanel : MonoBehaviour
 {
-	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength) { return Begin<SpringPosition>(go, pos, strength); }
+	public Vector3 target;
+	public float strength = 10f;
 
-	void Update() { Move(); }
-}
-
-public class SpringPanel : Spring
-{
-	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength) { return Begin<SpringPanel>(go, pos, strength); }
+	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
+	{
+		SpringPanel sp = go.GetComponent<SpringPanel>();
+		if (sp == null) sp = go.AddComponent<SpringPanel>();
+		sp.target = pos;
+		sp.strength = strength;
+		sp.enabled = true;
+		return sp;
+	}
 
 	/// <summary>the panel's clip area moves the other way, so the contents slide under it</summary>
 	void Update()
@@ -59,27 +63,10 @@ public class SpringPanel : Spring
 		UIPanel panel = GetComponent<UIPanel>();
 		if (panel != null) panel.clipRange = new Vector4(panel.clipRange.x - moved.x, panel.clipRange.y - moved.y, panel.clipRange.z, panel.clipRange.w);
 	}
-}
-
-/// <summary>What SpringPosition and SpringPanel share: a target the local position springs to over game time.</summary>
-public abstract class Spring : MonoBehaviour
-{
-	public Vector3 target;
-	public float strength = 10f;
-
-	protected static T Begin<T>(GameObject go, Vector3 pos, float strength) where T : Spring
-	{
-		T sp = go.GetComponent<T>();
-		if (sp == null) sp = go.AddComponent<T>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.enabled = true;
-		return sp;
-	}
 
 	/// <summary>One frame of NGUI's spring: the remaining distance shrinks by exp(-strength * dt); close enough snaps
 	/// and stops. Returns how far it moved.</summary>
-	protected Vector3 Move()
+	Vector3 Move()
 	{
 		Vector3 from = transform.localPosition;
 		Vector3 next = from + (target - from) * (1f - (float)Math.Exp(-strength * Time.deltaTime));

@@ -101,7 +101,7 @@ public class ExploreStartDialogSlideController : SlideController
 		if(_uigrid.transform.childCount <= _ITEM_MAX)
 		{
 			DebugPlayMode.Log("Adjust");
-			SpringPosition.Begin(_uipanel.gameObject, _uipanel_initial_position, 13f);
+			SpringPanel.Begin(_uipanel.gameObject, _uipanel_initial_position, 13f);
 		}
 		else
 		{
