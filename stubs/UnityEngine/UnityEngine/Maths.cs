@@ -138,6 +138,7 @@ namespace UnityEngine
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static int Min(int a, int b) => Math.Min(a, b);
+		public static float Max(float a, float b) => Math.Max(a, b);
 		public static float Repeat(float t, float length) => t - (float)Math.Floor(t / length) * length;
 		public static float MoveTowards(float current, float target, float maxDelta) =>
 			Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;

@@ -46,7 +46,7 @@ public class ShopInfoDialogSlideController : SlideController
 		_word_relative_local				= new Vector2(_word_relative.x * _word.transform.localScale.x, _word_relative.y * _word.transform.localScale.y);
 		
 		_SLIDE_LIMIT_DOWN					= _SLIDE_LIMIT;
-		_SLIDE_LIMIT_UP						= _word.relativeSize.y * _word.transform.localScale.y - _uipanel.clipRange.w + _SLIDE_LIMIT;
+		_SLIDE_LIMIT_UP						= Mathf.Max(0f, _word.relativeSize.y * _word.transform.localScale.y - _uipanel.clipRange.w + _SLIDE_LIMIT);
 		
 		_updateFlag							= true;
 	}
