@@ -76,6 +76,15 @@ public class AccountJobsTests : IDisposable
 	}
 
 	[Fact]
+	public void J03_AReturningPlayerLoadsFromAMasterWithSpecialExpansionsForTwoErasOnly()
+	{
+		((JArray)server.master["master"]["masterExpandSpecial"]).RemoveAt(2);
+		Run(prefs, "", string.Join("|", HostRun.FIRST_PLAY) + "|quit");
+		string output = Run(prefs, "", START + "|show|quit");
+		Assert.Contains("StageDirector", output);
+	}
+
+	[Fact]
 	public void J03_AFacebookBoundSaveWithNobodySigningInStopsAtTheSignInError()
 	{
 		Run(prefs, "FACEBOOK_USER=alice", string.Join("|", FB_FIRST_PLAY) + "|quit");

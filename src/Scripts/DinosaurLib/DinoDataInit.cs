@@ -923,8 +923,17 @@ namespace DinosaurLib
 			{
 				for(int i = 0; i < 3; i++)
 				{
+					//BBから取得していないsexualityマップの初期化を避ける
+					if(DApiReceiverData.masterExpandSpecials.Length < i+1)
+					{
+						break;
+					}
+					if(DApiReceiverData.playerData.expansionSpecialData[i] == null)
+					{
+						DApiReceiverData.playerData.expansionSpecialData[i] = new ExpansionSpecialData();
+					}
 					maxExpand = DApiReceiverData.masterExpandSpecials[i].expandConditions.Length;
-					havingSpecialExpand = DApiReceiverData.playerData.expansionSpecialData[i].items.Length;
+					havingSpecialExpand = (DApiReceiverData.playerData.expansionSpecialData[i].items == null) ? 0 : DApiReceiverData.playerData.expansionSpecialData[i].items.Length;
 					if(maxExpand > havingSpecialExpand)
 					{
 						Array.Resize(ref DApiReceiverData.playerData.expansionSpecialData[i].items, maxExpand);
