@@ -525,7 +525,7 @@ public class Habitat : ObjectCollider {
 						
 						for (int id = 0; id < cDinosaur.Length; ++id){
 							for (int nextId = id + 1; nextId < cDinosaur.Length; ++nextId){
-								if (cDinosaur[id].cMaster.id == cDinosaur[nextId].cMaster.id){
+								if (cDinosaur[id] != null && cDinosaur[nextId] != null && cDinosaur[id].cMaster.id == cDinosaur[nextId].cMaster.id){
 									isSameDinosaur = true;
 									break;
 								}
