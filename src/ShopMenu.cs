@@ -101,6 +101,7 @@ public class ShopMenu : ShopPage
 			return TutorialController.GetCurrentTutorialEvent() == TutorialEvent.SHOP_MENU_EXPANSIONS || 
 				TutorialController.GetCurrentTutorialEvent() == TutorialEvent.SHOP_MENU_EXPANSIONS_2 || 
 				TutorialController.GetCurrentTutorialEvent() == TutorialEvent.LAB_MENU_ALLFUNCTIONS || 
+				TutorialController.GetCurrentTutorialEvent() == TutorialEvent.LAB_MENU_EXPANSIONS_3 || 
 				TutorialController.GetCurrentTutorialEvent() == TutorialEvent.SHOP_MENU_EXPANSIONS_3 ? true : false;
 		default:
 			return false;
