@@ -72,7 +72,10 @@ public class ShopShortageDialog : Dialog
 			default:
 				break;
 			}
-			_root.SendMessage("ButtonMessageReceiver", val);
+			if (_root)
+			{
+				_root.SendMessage("ButtonMessageReceiver", val);
+			}
 		}
 		CloseDialog();
 	}
