@@ -17,10 +17,6 @@ public class Summoner : ObjectCollider {
 		GameObjectList.summoner.Add(this.transform.parent.gameObject);
         
         this.transform.localScale = new Vector3(this.cMaster.squareSize, 0.1f, this.cMaster.squareSize);	// Scale 設定
-
-        // 召喚建造物カウント用。復元時にカウントが伸びる問題。
-        GoalsDirector.CheckGoal(GoalsDirector.GOAL_TYPE.NUM_BUILD_SUMMONER, cMaster.id, 1);
-        UnityGameCenter.CheckAchievement(GoalsDirector.GOAL_TYPE.NUM_BUILD_SUMMONER, cMaster.id, 1);
 	}
 	
 	public override void MSetStatus(State state) {

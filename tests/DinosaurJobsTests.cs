@@ -209,6 +209,8 @@ public class DinosaurJobsTests
 		Assert.Equal(new[] { 19, 33 }, park.Eggs.Select(e => (int)e["dinosaurMasId"]));
 		Assert.Equal(coins - 1000 - 10000, Coins(park.Player));
 		Assert.Equal(jewels - 1 - 30, Jewels(park.Player));
+		park.Run();   // the saved summoner restored on the next start is not built again
+		Assert.Equal(1, (int)park.Player["playerGoals"][7]["items"][0]["count"]);
 	}
 
 	[Fact]
