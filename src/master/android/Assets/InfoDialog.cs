@@ -271,7 +271,7 @@ public class InfoDialog : Dialog
 
     _SLIDE_LIMIT_DOWN = _SLIDE_LIMIT;
 
-    _SLIDE_LIMIT_UP = _word.relativeSize.y * _word.transform.localScale.y - _word_uipanel.clipRange.w + _SLIDE_LIMIT;
+    _SLIDE_LIMIT_UP = Mathf.Max(0f, _word.relativeSize.y * _word.transform.localScale.y - _word_uipanel.clipRange.w + _SLIDE_LIMIT);
 
     _bUpdateFlag = true;
   }

@@ -65,7 +65,7 @@ public class DinosaurInfoDialog : Dialog
 		_uipanel_initial_position = _word_uipanel.transform.localPosition;
 		_uipanel_initial_cliprange = _word_uipanel.clipRange;
 		_SLIDE_LIMIT_DOWN = _SLIDE_LIMIT;
-		_SLIDE_LIMIT_UP = (_word.relativeSize.y * _word.transform.localScale.y) - _word_uipanel.clipRange.w + _SLIDE_LIMIT;
+		_SLIDE_LIMIT_UP = Mathf.Max(0f, (_word.relativeSize.y * _word.transform.localScale.y) - _word_uipanel.clipRange.w + _SLIDE_LIMIT);
 
 		_bUpdateFlag = true;
 	}
