@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: the device store behind DApiReceiverData, and a new player's first data.</summary>
+/// <summary>The device store behind DApiReceiverData, and a new player's first data.</summary>
 public class DataLayerTests
 {
 	public DataLayerTests()

@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Earning (issue 12): collect coins and jewels, income while away, food, research, level up — played in the host.</summary>
+/// <summary>Earning (J23–J27): collect coins and jewels, income while away, food, research, level up — played in the host.</summary>
 public class EarningJobsTests : IClassFixture<EarningJobsTests.Player>
 {
 	/// <summary>A player past the tutorial (first play, then tutorialClearId 20) on a server kept for these tests.</summary>

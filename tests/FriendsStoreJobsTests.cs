@@ -50,7 +50,7 @@ public class TwoFriends : IDisposable
 	public void Dispose() { server.Stop(); File.Delete(bobPrefs); File.Delete(amyPrefs); }
 }
 
-/// <summary>Issue 15 (J39–J44: friends, gifts, Facebook, purchases, Game Center) and issue 6's friend visit.</summary>
+/// <summary>Friends and store (J39–J44): friends, gifts, Facebook, purchases, Game Center, and the friend visit.</summary>
 public class FriendsStoreJobsTests : IClassFixture<TwoFriends>
 {
 	readonly TwoFriends f;

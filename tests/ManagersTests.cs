@@ -5,7 +5,7 @@ using DinosaurLib;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: goals, level, tutorial steps and the billing front-end, on master data from the server.</summary>
+/// <summary>Goals, level, tutorial steps and the billing front-end, on master data from the server.</summary>
 public class ManagersTests
 {
 	public ManagersTests()

@@ -18,7 +18,7 @@ public class FirstPlayPark
 	}
 }
 
-/// <summary>Issue 8: move lines, nest egg stands and placement masks, in the park of a first play.</summary>
+/// <summary>Move lines, nest egg stands and placement masks, in the park of a first play.</summary>
 public class MapPiecesTests : IClassFixture<FirstPlayPark>
 {
 	[Fact]

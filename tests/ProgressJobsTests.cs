@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
-/// <summary>Progress (issue 14): goals (J35), the collection (J36), era history (J37), the first-play tutorial (J38).</summary>
+/// <summary>Progress: goals (J35), the collection (J36), era history (J37), the first-play tutorial (J38).</summary>
 public class ProgressJobsTests
 {
 	static readonly string[] START = { "wait 10", "alert LATER", "wait 10" };

@@ -74,7 +74,7 @@ public static class GameApi
 	public static Player Stored(int id) { lock (Server.store) return Server.store.players.Find(p => p.id == id); }
 }
 
-/// <summary>Issue 5: each job that talks to the server, from DApiAccess/GameAuthentication to the in-process server stand-in.</summary>
+/// <summary>Each job that talks to the server, from DApiAccess/GameAuthentication to the in-process server stand-in.</summary>
 public class ServerTests
 {
 	const DApiAccessResult.EnumResult OK = DApiAccessResult.EnumResult.RECEV_OK;

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>The start (issue H): loading screen, version check, master data, first play, the park; then the second start.</summary>
+/// <summary>The start: loading screen, version check, master data, first play, the park; then the second start.</summary>
 public class StartTests
 {
 	[Fact]
